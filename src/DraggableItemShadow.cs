@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DraggableItemShadow : UIComponent
+{
+    public virtual void Setup(string str)
+    {
+    }
+}
