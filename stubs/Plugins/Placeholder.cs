@@ -1,0 +1,1 @@
+// Stand-in for the plug-ins: placeholder until written.
