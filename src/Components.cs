@@ -306,7 +306,7 @@ public class ShopItemOption : UIComponent
     public void BuyItem(int itemID)
     {
         API.Shop.Buy request = new API.Shop.Buy(itemID, BuySuccess);
-        request.Request(isShowLoading: true, isShowError: true);
+        request.Request(haveWaitingDialog: true, autoHandleError: true);
     }
 
     public void BuySuccess()
@@ -426,7 +426,7 @@ public class ShopItemOption_MyCard : UIComponent
         string password = inputList[1];
         API.IAP.MyCard request = new API.IAP.MyCard(cardID, password, IAPController.PurchaseSuccess, OnException);
         // Errors are not shown automatically so OnException decides which codes reach the player.
-        request.Request(isShowLoading: true, isShowError: false);
+        request.Request(haveWaitingDialog: true, autoHandleError: false);
     }
 
     public void OnException(int errorCode, string errorMessage)

@@ -112,7 +112,7 @@ public class DialogSetting
 		this.displayObjList = new List<UIComponent>();
 	}
 
-	public DialogSetting(string in_title, string button1_Title, Action button1_Action, string button2_Title, Action button2_Action)
+	public DialogSetting(string in_title, string button1_Title, Action button1_Action, string button2_Title, Action button2_Action = null)
 	{
 		this.title = in_title;
 		this.content = string.Empty;
@@ -128,7 +128,7 @@ public class DialogSetting
 	/// <summary>
 	/// Buttons added here always close the dialog on tap.
 	/// </summary>
-	public void AddButton(string str, Action onClick)
+	public void AddButton(string str, Action onClick = null)
 	{
 		this.buttons.Add(new ButtonSetting(str, true, onClick));
 	}

@@ -111,7 +111,7 @@ public static class DialogTemplete {
 		return setting;
 	}
 
-	public static DialogSetting GetAPIExceptionDialogSetting(int errorCode, string errorMessage) {
+	public static DialogSetting GetAPIExceptionDialogSetting(int errorCode, string errorMessage = "") {
 		var setting = new DialogSetting();
 
 		// A translation keyed by the code takes priority; otherwise the server message and code

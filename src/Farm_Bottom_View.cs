@@ -28,7 +28,7 @@ public class Farm_Bottom_View : View
     public override void Show(System.Action onComplete)
     {
         // The center panel is hidden while this bar is up and restored in Dismiss.
-        GameFlow.RefreshCenterPanel(false);
+        GameFlow.RefreshCenterPanel(false, true);
 
         WalkInFromBottom_Half(onComplete);
     }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Game;
 
 public class GamePlay_View : View
 {

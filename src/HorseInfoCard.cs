@@ -342,7 +342,7 @@ public class HorseInfoCard : UIComponent
     /// </summary>
     public tk2dSlicedSprite cover;
     private bool isBlack = false;
-    public void Blacken(bool activate)
+    public void Blacken(bool activate = true)
     {
         // The cover colour is reset on every call, so any tint set elsewhere is replaced by alpha
         // 150.

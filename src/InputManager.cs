@@ -43,10 +43,10 @@ public class InputManager : MonoBehaviour
 	/// The touch block turned on here is only released in OnDestroy. Every session must therefore
 	/// end with the object destroyed.
 	/// </summary>
-	public static void Setup(string defaultText, System.Action<string> onUpdate, System.Action<string> onConfirm, System.Action onCancel)
+	public static void Setup(string defaultText, System.Action<string> onChange, System.Action<string> onConfirm, System.Action onCancel = null)
 	{
 		GameBase.EnableTouchBlock();
-		_instance._Setup(defaultText, onUpdate, onConfirm, onCancel);
+		_instance._Setup(defaultText, onChange, onConfirm, onCancel);
 	}
 	
 	public static void Cancel()

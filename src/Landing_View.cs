@@ -372,7 +372,7 @@ public class Landing_View : View {
   /* ************************************************************************* */
   private void _BindAcc(string in_accName, string in_accPwd) {
     var api = new API.User.BindAcc(in_accName, in_accPwd, _OnBindAccSuccess, _OnBindAccError);
-    api.Request(showBlocker: true, showFailInfo: false);
+    api.Request(haveWaitingDialog: true, autoHandleError: false);
   }
 
   private void _OnBindAccSuccess() {
@@ -429,7 +429,7 @@ public class Landing_View : View {
     var api = new API.User.LoginAcc(accName, accPwd, _OnLoginAccSuccess, (errorCode) => {
       _OnLoginAccFail(errorCode, showRetryPopup);
     });
-    api.Request(showBlocker: true, showFailInfo: false);
+    api.Request(haveWaitingDialog: true, autoHandleError: false);
   }
 
   /// <summary>

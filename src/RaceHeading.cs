@@ -64,7 +64,7 @@ public class RaceOption : UIComponent
 	string grassSpriteName = "BG_RaceGrass";
 	string dirtSpriteName = "BG_RaceDirt";
 
-	public void Setup(Data.RaceData raceData, Action baseButtonAction, Action selectButtonAction)
+	public void Setup(Data.RaceData raceData, Action baseButtonAction, Action selectButtonAction = null)
 	{
 		data = raceData;
 		TextControl.SetText(raceNameLabel, data.name);

@@ -44,7 +44,7 @@ public class RaceResultBet: UIComponent
     /// otherwise the title follows the pick count, and counts other than 1 to 3 leave the title as
     /// it was.
     /// </summary>
-    public void Setup(List<int> betList, int betCount, float betRate, int total)
+    public void Setup(List<int> betList, float betCount, float betRate, float total)
     {
         if (total <= 0)
         {

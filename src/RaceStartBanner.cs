@@ -1,6 +1,6 @@
 using UnityEngine;
 using Data;
-using GameLogic;
+using Game;
 public class RaceStartBanner : UIComponent {
 
 	public RaceRank rankIcon;

@@ -293,7 +293,7 @@ public class Train_View : View {
 		{
 			// The ClickHorseToFeed step does not advance, so each later call highlights the first
 			// horse again.
-			TutorialMaskGenerator.CreateFullScreen(ViewController.GetStaticView<MainMenu_CenterPanel_View>(ViewIdentifier.MainMenu_CenterPanel_View).houseScrollView.GetContainList()[0].GetComponent<UnityEngine.UI.Button>().GetCenterBaseRect());
+			TutorialMaskGenerator.CreateFullScreen(ViewController.GetStaticView<MainMenu_CenterPanel_View>(ViewIdentifier.MainMenu_CenterPanel_View).houseScrollView.GetContainList()[0].GetComponent<Button>().GetCenterBaseRect());
 			DialogController.ShowTalk(0, Translate.T("secretary.tutorial.021"));
 		}
     }

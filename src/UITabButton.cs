@@ -131,7 +131,9 @@ public class UITabButton : UIComponent
 		}
 	}
 
-    public void SwitchAnimation(bool toOn, System.Action onComplete, bool withCallback = false)
+	public void Switch() { Switch(isOn); }
+
+    public void SwitchAnimation(bool toOn, System.Action onComplete = null, bool withCallback = false)
     {
         // Darkens the sprite, switches at black, brightens back; Switch runs again at the end, so
         // a callback fires twice.

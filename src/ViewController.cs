@@ -13,6 +13,8 @@ using Utility;
 public enum GameLayer : int
 {
     UILayer,
+    ViewLayer,
+    StaticLayer,
     PopUpLayer,
     DialogLayer,
 }
@@ -90,6 +92,7 @@ public class ViewController : MonoBehaviour
         { ViewIdentifier.PopupEffect_View,      "Views/PopupEffect_ViewPrefab" },
 
         { ViewIdentifier.JockeyInfo_View,       "Views/JockeyInfo_ViewPrefab" },
+        { ViewIdentifier.JockeyInfo_Host_View,  "Views/JockeyInfo_ViewPrefab" },
 
         { ViewIdentifier.InputPopup_View,       "Views/InputPopup_ViewPrefab" },
 

@@ -173,6 +173,7 @@ namespace API
 			// the expired session.
 			var acc = new AccountData ();
 			acc.session = string.Empty;
+			PlayerPrefs.DeleteKey (AccountData.session_PPKey);
 			acc.SaveToPPs ();
 			DialogSetting dialogSetting = new DialogSetting ();
 			dialogSetting.title = Translate.T ("error.session.title");

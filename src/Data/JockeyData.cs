@@ -3,6 +3,7 @@ using SimpleJSON;
 
 namespace Data
 {
+    [System.Serializable]
     public class JockeyBaseData
     {
         public int ID;

@@ -51,7 +51,7 @@ namespace API.Race
                 Game.RuntimeData.hostJockeyDict[_jockey.ID] = _jockey;
             }
 
-            var _user = new User(responseNode["user"].ToString());
+            var _user = new Data.User(responseNode["user"].ToString());
             // The level is compared with the old user before the user object is replaced on the
             // next line.
             if (_user.lv != Game.RuntimeData.user.lv)

@@ -1,0 +1,116 @@
+// Stand-in for Unity's player: builds the boot scene (build index 0) with the objects and serialized fields it holds.
+using System.IO;
+using UnityEngine;
+using Game;
+
+public static class BootScene
+{
+	/// <summary>Points the game at the server, keeps PlayerPrefs in dataDir, registers and loads scene 0, then lets the boot run.</summary>
+	public static void Start(string server, string dataDir)
+	{
+		Directory.CreateDirectory(dataDir);
+		Host.DataPath = dataDir;
+		Config.apiServerAddress = server;
+		Host.RegisterScene(0, Build);
+		Host.LoadScene(0);
+		Host.Advance(3f);
+	}
+
+	static T Add<T>(GameObject go) where T : Component
+	{
+		return go.AddComponent<T>();
+	}
+
+	static GameObject Child(string name, Transform parent, bool active = true)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		go.SetActive(active);
+		return go;
+	}
+
+	static RectTransform Layer(string name, Transform parent)
+	{
+		GameObject go = new GameObject(name, typeof(RectTransform));
+		go.transform.SetParent(parent, false);
+		RectTransform rt = go.GetComponent<RectTransform>();
+		rt.sizeDelta = Config.GameTargetScreenSize;
+		return rt;
+	}
+
+	/// <summary>The boot scene: every object is made inactive, filled, then activated, so Awake sees its serialized fields.</summary>
+	public static void Build()
+	{
+		GameObject camera_GO = new GameObject("Main Camera");
+		camera_GO.tag = "MainCamera";
+		Camera camera = Add<Camera>(camera_GO);
+		camera.orthographic = true;
+		camera.orthographicSize = Config.GameTargetScreenSize.y / 2;
+		camera_GO.transform.position = new Vector3(0, 0, -10000);
+
+		GameObject root = new GameObject("Scene");
+		root.SetActive(false);
+
+		GameObject game_GO = Child("GameBase", root.transform);
+		GameBase gameBase = Add<GameBase>(game_GO);
+		gameBase.UIRoot_T = Layer("UIRoot", game_GO.transform);
+		gameBase.viewLayer_T = Layer("ViewLayer", gameBase.UIRoot_T);
+		gameBase.staticViewLayer_T = Layer("StaticViewLayer", gameBase.UIRoot_T);
+		gameBase.popupViewLayer_T = Layer("PopupViewLayer", gameBase.UIRoot_T);
+		gameBase.dialogLayer_T = Layer("DialogLayer", gameBase.UIRoot_T);
+		gameBase.black = Add<tk2dSprite>(Child("black", gameBase.UIRoot_T));
+		gameBase.white = Add<tk2dSprite>(Child("white", gameBase.UIRoot_T));
+		GameObject touchBlock_GO = Child("touchBlock", gameBase.UIRoot_T, false);
+		Add<BoxCollider>(touchBlock_GO).size = new Vector3(Config.GameTargetScreenSize.x, Config.GameTargetScreenSize.y, 1);
+		gameBase.touchBlock = Add<Button>(touchBlock_GO);
+		gameBase.text_M = new Material(Shader.Find("Unlit/Transparent"));
+		gameBase.GoogleAnalyticsPrefab = Host.MakePlaceholder("GoogleAnalytics");
+
+		GameObject camera3D_GO = Child("Camera3Dto2D", root.transform);
+		Camera3Dto2D camera3D = Add<Camera3Dto2D>(camera3D_GO);
+		GameObject camera3DCam_GO = Child("Camera3D", camera3D_GO.transform);
+		camera3D.cam = Add<Camera>(camera3DCam_GO);
+		camera3D.bloomEffect = Add<UnityStandardAssets.ImageEffects.BloomOptimized>(camera3DCam_GO);
+		camera3D.cover = Add<tk2dSprite>(Child("cover", gameBase.UIRoot_T));
+		gameBase.camera3Dto2D = camera3D;
+
+		Add<ViewController>(Child("ViewController", root.transform)).UIRoot = gameBase.UIRoot_T;
+
+		DialogController dialogs = Add<DialogController>(Child("DialogController", root.transform));
+		dialogs.dialogBase_Prefab = Host.MakePlaceholder("Dialog");
+		dialogs.talkDialogBase_Prefab = Host.MakePlaceholder("TalkDialog");
+		dialogs.eventDialogBase_Prefab = Host.MakePlaceholder("EventDialog");
+		dialogs.coopEventDialogBase_Prefab = Host.MakePlaceholder("CoopEventDialog");
+		dialogs.teamEventDialogBase_Prefab = Host.MakePlaceholder("TeamEventDialog");
+		dialogs.teamEventDialogBase_Get_Prefab = Host.MakePlaceholder("TeamEventDialog_Get");
+
+		GameObject audio_GO = Child("AudioController", root.transform);
+		AudioController audio = Add<AudioController>(audio_GO);
+		audio.sfx_audioSource = Add<AudioSource>(Child("SFX", audio_GO.transform));
+		audio.bgm_audioSources = new AudioSource[3];
+		for (int i = 0; i < audio.bgm_audioSources.Length; i++)
+		{
+			audio.bgm_audioSources[i] = Add<AudioSource>(Child("BGM" + i, audio_GO.transform));
+		}
+
+		GameObject background_GO = Child("BackgroundController", root.transform);
+		Add<BackgroundController>(background_GO).sprite = Add<tk2dSprite>(Child("Background", background_GO.transform));
+
+		Add<PlayerPrefController>(Child("PlayerPrefController", root.transform));
+
+		TouchDetector touch = Add<TouchDetector>(Child("TouchDetector", root.transform));
+		touch.useForceScreenSize = true;
+		touch.targetScreenSize = Config.GameTargetScreenSize;
+		touch.matchWidthHeightRatio = 0.5f;
+
+		GameObject model_GO = Child("ModelController", root.transform);
+		ModelController model = Add<ModelController>(model_GO);
+		model.camera = Add<Camera>(Child("ModelCamera", model_GO.transform));
+		model.camera3D = camera3D;
+
+		Add<CourseBuilder>(Child("CourseBuilder", root.transform));
+		Add<BootLoader>(Child("BootLoader", root.transform));
+
+		root.SetActive(true);
+	}
+}

@@ -1,0 +1,18 @@
+// Stand-in for 2D Toolkit (tk2dSlicedSprite): a nine-sliced sprite that keeps its dimensions and anchor.
+using UnityEngine;
+
+public class tk2dSlicedSprite : tk2dBaseSprite {
+
+	[SerializeField] Vector2 _dimensions = new Vector2(50.0f, 50.0f);
+	[SerializeField] Anchor _anchor = Anchor.LowerLeft;
+
+	public Vector2 dimensions {
+		get { return _dimensions; }
+		set { _dimensions = value; }
+	}
+
+	public Anchor anchor {
+		get { return _anchor; }
+		set { _anchor = value; }
+	}
+}
