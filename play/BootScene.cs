@@ -1,4 +1,5 @@
 // Stand-in for Unity's player: builds the boot scene (build index 0) with the objects and serialized fields it holds.
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Game;
@@ -6,9 +7,34 @@ using Game;
 public static class BootScene
 {
 	/// <summary>Points the game at the server, keeps PlayerPrefs in dataDir, registers and loads scene 0, then lets the boot run.</summary>
+	/// <summary>How many elements the art gives a prefab's list where the code needs the exact count: one tab a tab name.</summary>
+	static readonly Dictionary<string, int> listLengths = new Dictionary<string, int>
+	{
+		{ "MainMenu_CenterPanel_ViewPrefab/tabPanel.tabList", 2 },
+		{ "HorseInfo_ViewPrefab/tabPanel.tabList", 3 },
+		{ "Breed_ViewPrefab/maleTabPanel.tabList", 2 },
+		{ "Achievement_ViewPrefab/tabPanel.tabList", 3 },
+		{ "Race_ViewPrefab/raceRegularTabPanel.tabList", 5 },
+		{ "Race_ViewPrefab/raceOtherTabPanel.tabList", 4 },
+		{ "Race_ViewPrefab/raceTabPanel.tabList", 2 },
+		{ "Social_ViewPrefab/mainTabPanel.tabList", 2 },
+		{ "Shop_ViewPrefab/tabPanel.tabList", 2 },
+		{ "Auction_ViewPrefab/tabPanel.tabList", 2 },
+		{ "WorldRank_ViewPrefab/tabPanel.tabList", 4 },
+		{ "WorldRank_ViewPrefab/raceMainTabPanel.tabList", 4 },
+		{ "JockeyInfo_ViewPrefab/tabPanel.tabList", 2 },
+		{ "UserInfo_ViewPrefab/trophyTabPanel.tabList", 3 },
+		{ "UserInfo_ViewPrefab/bookTabPanel.tabList", 3 },
+		{ "UserInfo_ViewPrefab/mainTabPanel.tabList", 4 },
+		{ "Store_ViewPrefab/tabPanel.tabList", 6 },
+		{ "JockeySilk_ViewPrefab/colorTabPanel.tabList", 2 },
+		{ "MainMenu_Bottom_ViewPrefab/scrollBanner.bannerList", 2 },
+	};
+
 	public static void Start(string server, string dataDir)
 	{
 		Directory.CreateDirectory(dataDir);
+		foreach (KeyValuePair<string, int> length in listLengths) Host.PlaceholderListLengths[length.Key] = length.Value;
 		Host.DataPath = dataDir;
 		Config.apiServerAddress = server;
 		Host.RegisterScene(0, Build);

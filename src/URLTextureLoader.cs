@@ -49,8 +49,9 @@ public class URLTextureLoader : MonoBehaviour
 			return;
 		}
 
+		URLTextureLoader host = instance;
 		waiting[url] = new List<Action<Texture2D>> { onLoaded };
-		instance.StartCoroutine(instance.Download(url));
+		host.StartCoroutine(host.Download(url));
 	}
 
 	private IEnumerator Download(string url)

@@ -42,6 +42,10 @@ namespace UnityEngine {
 		public static float NetworkWaitSeconds = 30f;
 		// How deep placeholders fill their serialized reference fields with placeholder children.
 		public static int PlaceholderDepth = 3;
+		// How many placeholder elements fill an empty serialized list or array of objects (a prefab's art holds the real count).
+		public static int PlaceholderListLength = 8;
+		// Element counts the art sets for one list, by "<prefab>/<child path>.<field>" (the start names those a job needs).
+		public static Dictionary<string, int> PlaceholderListLengths = new Dictionary<string, int>();
 
 		// ---- state ----------------------------------------------------------------------------------
 		static readonly List<GameObject> roots = new List<GameObject>();
@@ -545,9 +549,20 @@ namespace UnityEngine {
 					if (ft == typeof(string)) {
 						if (value == null) f.SetValue(c, "");
 					} else if (ft.IsArray) {
-						if (value == null) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+						Type et = ft.GetElementType();
+						Array array = (Array)value;
+						if (array == null || array.Length == 0) {
+							array = Array.CreateInstance(et, PlaceholderElements(go, et, f.Name));
+							for (int i = 0; i < array.Length; i++) array.SetValue(FieldPlaceholder(go, f.Name + i, et, go.placeholderDepth + 1), i);
+							f.SetValue(c, array);
+						}
 					} else if (Serialization.IsList(ft)) {
-						if (value == null) f.SetValue(c, Activator.CreateInstance(ft));
+						if (value == null) f.SetValue(c, value = Activator.CreateInstance(ft));
+						System.Collections.IList list = (System.Collections.IList)value;
+						Type et = ft.GetGenericArguments()[0];
+						if (list.Count == 0) {
+							for (int i = PlaceholderElements(go, et, f.Name) - 1; i >= 0; i--) list.Add(FieldPlaceholder(go, f.Name + (list.Count), et, go.placeholderDepth + 1));
+						}
 					} else if (typeof(Object).IsAssignableFrom(ft)) {
 						if (!Object.IsNull((Object)value)) continue;
 						// A reference to a required component is the one on the same object.
@@ -569,6 +584,19 @@ namespace UnityEngine {
 				}
 				if (c.destroyed) return;
 			}
+		}
+
+		// Elements for an empty list or array of objects on a placeholder: none for plain data or past the fill depth.
+		static int PlaceholderElements (GameObject go, Type elementType, string field) {
+			if (!typeof(Object).IsAssignableFrom(elementType) || go.placeholderDepth >= PlaceholderDepth) return 0;
+			string path = "." + field;
+			for (GameObject g = go; ; g = g.tf.parent.gameObject) {
+				path = Plain(g.name) + path;
+				if (g.placeholderDepth == 0 || (object)g.tf.parent == null || !g.tf.parent.gameObject.placeholder) break;
+				path = "/" + path;
+			}
+			int count;
+			return PlaceholderListLengths.TryGetValue(path, out count) ? count : PlaceholderListLength;
 		}
 
 		static Object FieldPlaceholder (GameObject parent, string name, Type type, int depth) {
