@@ -17,6 +17,19 @@ public static class BootScene
 		{ "Race_ViewPrefab/raceRegularTabPanel.tabList", 5 },
 		{ "Race_ViewPrefab/raceOtherTabPanel.tabList", 4 },
 		{ "Race_ViewPrefab/raceTabPanel.tabList", 2 },
+		{ "Bet_ViewPrefab/runTypeTabPanel.tabList", 4 },
+		{ "GamePlay_ViewPrefab/cameraPanel.tabList", 3 },
+		// A course holds one Route a section of the Database routes (4); the gate one stall a runner (16).
+		{ "Course_Tokyo_Grass.routeList", 4 },
+		{ "Course_Tokyo_Dirt.routeList", 4 },
+		{ "Course_Ascot.routeList", 4 },
+		{ "Course_ST_Grass_1600_1800.routeList", 4 },
+		{ "Course_ST_Grass.routeList", 4 },
+		{ "Course_ST_Dirt.routeList", 4 },
+		{ "Course_Glvck_Grass.routeList", 4 },
+		{ "Course_Glvck_Dirt.routeList", 4 },
+		{ "Gate.gateNodeList", 16 },
+		{ "Horse_Race/horseControl.numberTexs", 16 },
 		{ "Social_ViewPrefab/mainTabPanel.tabList", 2 },
 		{ "Shop_ViewPrefab/tabPanel.tabList", 2 },
 		{ "Auction_ViewPrefab/tabPanel.tabList", 2 },
@@ -29,12 +42,26 @@ public static class BootScene
 		{ "Store_ViewPrefab/tabPanel.tabList", 6 },
 		{ "JockeySilk_ViewPrefab/colorTabPanel.tabList", 2 },
 		{ "MainMenu_Bottom_ViewPrefab/scrollBanner.bannerList", 2 },
+		{ "Setting_ViewPrefab/bgmPanel.tabList", 2 },
+		{ "Setting_ViewPrefab/sfxPanel.tabList", 2 },
+		{ "Daily_ViewPrefab.itemList", 0 },
+		// The shop and the draws build their own sorting tabs (Shop_View.SetupShopSorting, SetupGachaSorting).
+		{ "Shop_ViewPrefab/shop_sortingTabPanel.tabList", 0 },
+		{ "Shop_ViewPrefab/gacha_sortingTabPanel.tabList", 0 },
+	};
+
+	// Local rotations the art sets (Host.PlaceholderRotations): the draw's wheel centre faces the viewer, so the
+	// handle's angle is measured round it on the screen (Gacha_View.OnDrag).
+	static readonly Dictionary<string, Vector3> rotations = new Dictionary<string, Vector3>
+	{
+		{ "Gacha_ViewPrefab/center", new Vector3(-90f, 0f, 0f) },
 	};
 
 	public static void Start(string server, string dataDir)
 	{
 		Directory.CreateDirectory(dataDir);
 		foreach (KeyValuePair<string, int> length in listLengths) Host.PlaceholderListLengths[length.Key] = length.Value;
+		foreach (KeyValuePair<string, Vector3> rotation in rotations) Host.PlaceholderRotations[rotation.Key] = rotation.Value;
 		Host.DataPath = dataDir;
 		Config.apiServerAddress = server;
 		Host.RegisterScene(0, Build);

@@ -5,6 +5,7 @@ using UnityEngine;
 /// A chain of cubic Bezier curves in the object's local space. points[3k] are the anchors
 /// (waypoints) and points[3k-1], points[3k+1] their handles, so curve k runs from points[3k] to
 /// points[3k+3]. Lengths are measured by sampling and kept until CalCurveLength runs again.
+/// With no curve (fewer than 4 points) the spline is one point, its own origin, facing its forward.
 /// </summary>
 public class BezierSpline : MonoBehaviour
 {
@@ -50,6 +51,8 @@ public class BezierSpline : MonoBehaviour
 	/// </summary>
 	public Vector3 GetPoint(int wp)
 	{
+		if (points.Count == 0)
+			return transform.position;
 		int i = Mathf.Clamp(wp * 3, 0, points.Count - 1);
 		return transform.TransformPoint(points[i]);
 	}
@@ -70,6 +73,8 @@ public class BezierSpline : MonoBehaviour
 	/// </summary>
 	public Vector3 GetDirection(int curve, float u)
 	{
+		if (CurveCount == 0)
+			return transform.forward;
 		curve = Mathf.Clamp(curve, 0, CurveCount - 1);
 		int i = curve * 3;
 		Vector3 d = Derivative(points[i], points[i + 1], points[i + 2], points[i + 3], Mathf.Clamp01(u));
@@ -89,6 +94,12 @@ public class BezierSpline : MonoBehaviour
 		EnsureLength();
 		int count = CurveCount;
 		float target = Mathf.Clamp01(t) * totalCurveLength;
+		if (count == 0)
+		{
+			curve = 0;
+			u = 0f;
+			return GetPoint(0);
+		}
 
 		// Binary search for the first sample at or past the target length.
 		int lo = 0;

@@ -211,7 +211,12 @@ public class Social_View : View
 
     void AcceptAllFriend()
     {
-
+        // Each request row still shown is accepted as its own accept button does.
+        foreach (UIComponent row in message_ScrollView.GetContainList().ToArray())
+        {
+            if (messageDataList.Exists(m => m.msgID == row.UIID && m.isRequest))
+                ((MessageOption)row).Accept();
+        }
     }
 
     public void AddFriend(Friend newFriend)

@@ -17,8 +17,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Keeps three foals and three mares on offer; each new lot is drawn from the gallery templates with a seed of its
-		/// place in the sequence, priced by its rank (foals 20000 cash a rank, mares 30000; every third lot in gold).
+		/// Keeps three foals and three mares on offer; each new lot takes the gallery template of its place in the sequence
+		/// (its stats drawn with that place as the seed), priced by its rank (foals 20000 cash a rank, mares 30000; every third lot in gold).
 		/// </summary>
 		public static void Refill(Server server)
 		{
@@ -30,7 +30,7 @@ namespace GameServer
 					int serial = state.NextHorseID;
 					Random rng = new Random(7919 * serial + kind);
 					HorseTemplate[] pool = kind == E.Child ? ConfigApi.Yearlings : ConfigApi.Mares.Where(m => m.Sex == E.Female).ToArray();
-					HorseTemplate t = pool[rng.Next(pool.Length)];
+					HorseTemplate t = pool[serial % pool.Length];
 					Horse h = Setup.BreedHorse(server, rng, null, t.Name, t.Sex, t.Rank);
 					h.Type = kind;
 					h.WorldID = t.ID;

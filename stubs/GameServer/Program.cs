@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the console program (`dotnet run --project stubs/GameServer -- --port 5080 [--resources DIR]`).
+// Stand-in for the game's server: the console program (`dotnet run --project stubs/GameServer -- --port 5080 [--resources DIR] [--tutorial-stable]`).
 using System;
 using System.Threading;
 
@@ -22,6 +22,7 @@ namespace GameServer
 				}
 			}
 			Server server = new Server(resources);
+			server.State.TutorialStable = Array.IndexOf(args, "--tutorial-stable") >= 0;
 			server.Start(port);
 			Console.WriteLine("Game server stand-in listening on " + server.BaseAddress + "/api (data: " + (server.Data.SourcePath ?? "built-in defaults") + ")");
 			ManualResetEvent quit = new ManualResetEvent(false);

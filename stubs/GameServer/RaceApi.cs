@@ -16,6 +16,9 @@ namespace GameServer
 			r["/race/view/result"] = Result;
 		}
 
+		// Runners in a race: Course.Setup creates 16 horses and reads attendHouseDict[1..16].
+		private const int Field = 16;
+
 		// Per RaceType: list key, how many races, difficulty, AP cost, first prize in token and cash, name.
 		private static readonly object[][] Kinds =
 		{
@@ -94,7 +97,7 @@ namespace GameServer
 
 		/// <summary>
 		/// Enters a ready horse (status 3) with a host jockey (by id among the user's jockeys) or a guest jockey (a Database
-		/// id) into a field of 8; a sun or rain doll (tool) is used and sets the weather, else the weather is drawn.
+		/// id) into a field of 16 (the client's course builds 16 runners, one per gate stall); a sun or rain doll (tool) is used and sets the weather, else the weather is drawn.
 		/// Opponents are drawn around the race's difficulty; bet ratios follow the field's strength order.
 		/// </summary>
 		private static JToken Match(Call c)
@@ -157,9 +160,9 @@ namespace GameServer
 			}
 
 			PendingRace pending = new PendingRace { RaceID = (int)race[0], HorseID = horse.ID, JockeyID = jockeyID, HostJockey = host != null, Tool = tool, Weather = weather };
-			int mine = 1 + rng.Next(8);
+			int mine = 1 + rng.Next(Field);
 			List<string> names = c.Data.RandomNames.Where(x => x != horse.Name).OrderBy(x => rng.Next()).ToList();
-			for (int index = 1; index <= 8; index++)
+			for (int index = 1; index <= Field; index++)
 			{
 				Runner runner;
 				if (index == mine)
@@ -195,7 +198,7 @@ namespace GameServer
 				runner.Index = index;
 				pending.Runners.Add(runner);
 			}
-			float[] ratios = { 1.8f, 2.5f, 3.4f, 4.6f, 6.2f, 8.5f, 12.0f, 18.0f };
+			float[] ratios = { 1.8f, 2.5f, 3.4f, 4.6f, 6.2f, 8.5f, 12.0f, 18.0f, 25.0f, 33.0f, 45.0f, 60.0f, 80.0f, 100.0f, 130.0f, 160.0f };
 			List<Runner> byStrength = pending.Runners.OrderByDescending(x => x.Overall + x.JockeySkill).ThenBy(x => x.Index).ToList();
 			for (int i = 0; i < byStrength.Count; i++)
 			{

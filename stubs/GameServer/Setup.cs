@@ -124,12 +124,22 @@ namespace GameServer
 			young.WorldID = ConfigApi.Yearlings[4].ID;
 			u.Horses.Add(grown);
 			u.Horses.Add(young);
+			if (state.TutorialStable)
+			{
+				// The code's new user (Landing_View.isNewUser: two foals, no race or breed horses), both grown and waiting for a name.
+				u.Horses.RemoveAll(h => h.Type != E.Child);
+				grown.Name = string.Empty;
+				grown.Renamed = false;
+				young.StartTime = grown.StartTime;
+				young.EndTime = grown.EndTime;
+			}
 			u.HorseGalary.AddRange(u.Horses.Select(h => h.WorldID).Distinct());
 
 			Jockey jockey = NewJockey(state, rng);
 			jockey.Name = "Hiro";
 			jockey.Renamed = true;
 			jockey.Stamina = 70;
+			jockey.Skill.AddRange(new[] { 1, 7 });
 			u.Jockeys.Add(jockey);
 			foreach (ItemRow gear in data.Gears.Take(4))
 			{

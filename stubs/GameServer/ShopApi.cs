@@ -65,7 +65,7 @@ namespace GameServer
 			items.Add(new ShopItem
 			{
 				ID = 601, Tab = "Package", Name = "Starter Pack", Currency = E.CurGold, Cost = 300,
-				Package = new[] { new[] { E.Food, best.ID, 5 }, new[] { E.Consumable, tool.ID, 2 }, new[] { E.Token, 0, 1000 } }
+				Package = new[] { new[] { E.Food, best.ID, 5 }, new[] { E.Consumable, tool.ID, 2 }, new[] { E.AP, 0, 10 } }
 			});
 			return items;
 		}

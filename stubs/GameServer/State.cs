@@ -464,6 +464,8 @@ namespace GameServer
 		public int NextMailID = 1;
 		public int NextMsgID = 1;
 		public int NextRecordID = 1;
+		// Set by --tutorial-stable: every user created from then on starts with the new-user stable the tutorial is for.
+		public bool TutorialStable;
 
 		public UserState UserByID(int id)
 		{

@@ -41,11 +41,13 @@ namespace UnityEngine {
 		// Longest real time a frame waits for requests in flight.
 		public static float NetworkWaitSeconds = 30f;
 		// How deep placeholders fill their serialized reference fields with placeholder children.
-		public static int PlaceholderDepth = 3;
+		public static int PlaceholderDepth = 4;
 		// How many placeholder elements fill an empty serialized list or array of objects (a prefab's art holds the real count).
 		public static int PlaceholderListLength = 8;
 		// Element counts the art sets for one list, by "<prefab>/<child path>.<field>" (the start names those a job needs).
 		public static Dictionary<string, int> PlaceholderListLengths = new Dictionary<string, int>();
+		// Local rotations (Euler angles) the art sets for one placeholder part, by "<prefab>/<child path>" (the start names those a job needs).
+		public static Dictionary<string, Vector3> PlaceholderRotations = new Dictionary<string, Vector3>();
 
 		// ---- state ----------------------------------------------------------------------------------
 		static readonly List<GameObject> roots = new List<GameObject>();
@@ -510,9 +512,26 @@ namespace UnityEngine {
 		// "Landing_ViewPrefab" adds a Landing_View; otherwise the type asked for (or its nearest concrete subclass).
 		internal static Component AddForPlaceholder (GameObject go, Type type) {
 			if (!typeof(Component).IsAssignableFrom(type)) return null;
+			Component fieldOwner = FieldOwner(go, type);
+			if ((object)fieldOwner != null) return fieldOwner;
 			Type concrete = Serialization.Named(ScriptName(go.name), type) ?? Serialization.Concrete(type);
 			if (concrete == null) return null;
 			return AddComponent(go, concrete);
+		}
+
+		// In the art a script's button or part often sits on the script's own object: a placeholder part filled for a
+		// field of the script, asked for that script, answers with it (a card's button → the card).
+		static Component FieldOwner (GameObject go, Type type) {
+			Transform p = go.tf.parentTf;
+			if ((object)p == null || !p.owner.placeholder) return null;
+			foreach (Component c in p.owner.components) {
+				if (c.destroyed || !type.IsInstanceOfType(c)) continue;
+				foreach (FieldInfo f in Serialization.SerializedFields(c.GetType())) {
+					Component v = f.GetValue(c) as Component;
+					if ((object)v != null && (object)v.owner == go) return c;
+				}
+			}
+			return null;
 		}
 
 		static string ScriptName (string name) {
@@ -526,6 +545,10 @@ namespace UnityEngine {
 			go.placeholder = true;
 			go.placeholderDepth = depth;
 			go.tf.SetParent(parent.tf, false);
+			Vector3 euler;
+			string path = Plain(name);
+			for (GameObject g = go; g.placeholderDepth > 0 && (object)g.tf.parentTf != null && g.tf.parentTf.owner.placeholder; g = g.tf.parentTf.owner) path = Plain(g.tf.parentTf.owner.name) + "/" + path;
+			if (PlaceholderRotations.TryGetValue(path, out euler)) go.tf.localEulerAngles = euler;
 			return go;
 		}
 
@@ -539,6 +562,9 @@ namespace UnityEngine {
 				m.name = c.owner.name;
 				renderer.sharedMaterial = m;
 			}
+			// A prefab's box collider covers what its art covers: with no art, the screen.
+			BoxCollider box = c as BoxCollider;
+			if ((object)box != null) box.size = new Vector3(ScreenWidth, ScreenHeight, 1f);
 			if (type.Assembly == typeof(Host).Assembly) return;
 			GameObject go = c.owner;
 			foreach (FieldInfo f in Serialization.SerializedFields(type)) {
@@ -561,7 +587,8 @@ namespace UnityEngine {
 						System.Collections.IList list = (System.Collections.IList)value;
 						Type et = ft.GetGenericArguments()[0];
 						if (list.Count == 0) {
-							for (int i = PlaceholderElements(go, et, f.Name) - 1; i >= 0; i--) list.Add(FieldPlaceholder(go, f.Name + (list.Count), et, go.placeholderDepth + 1));
+							// Elements of a plain [Serializable] class come as the art stored them: here, blank (its field initialisers).
+							for (int i = PlaceholderElements(go, et, f.Name) - 1; i >= 0; i--) list.Add(typeof(Object).IsAssignableFrom(et) ? FieldPlaceholder(go, f.Name + (list.Count), et, go.placeholderDepth + 1) : Activator.CreateInstance(et, true));
 						}
 					} else if (typeof(Object).IsAssignableFrom(ft)) {
 						if (!Object.IsNull((Object)value)) continue;
@@ -586,9 +613,10 @@ namespace UnityEngine {
 			}
 		}
 
-		// Elements for an empty list or array of objects on a placeholder: none for plain data or past the fill depth.
+		// Elements for an empty list or array of objects on a placeholder: none past the fill depth, none for plain data
+		// unless the start names the list's count.
 		static int PlaceholderElements (GameObject go, Type elementType, string field) {
-			if (!typeof(Object).IsAssignableFrom(elementType) || go.placeholderDepth >= PlaceholderDepth) return 0;
+			if (go.placeholderDepth >= PlaceholderDepth) return 0;
 			string path = "." + field;
 			for (GameObject g = go; ; g = g.tf.parent.gameObject) {
 				path = Plain(g.name) + path;
@@ -596,7 +624,7 @@ namespace UnityEngine {
 				path = "/" + path;
 			}
 			int count;
-			return PlaceholderListLengths.TryGetValue(path, out count) ? count : PlaceholderListLength;
+			return PlaceholderListLengths.TryGetValue(path, out count) ? count : typeof(Object).IsAssignableFrom(elementType) ? PlaceholderListLength : 0;
 		}
 
 		static Object FieldPlaceholder (GameObject parent, string name, Type type, int depth) {
@@ -906,7 +934,7 @@ namespace UnityEngine {
 				output = "bye";
 				break;
 			default:
-				output = "error: unknown command '" + cmd + "' (tap NAME, hold NAME, drag NAME NAME, type TEXT, wait SECONDS, screen, quit)";
+				output = "error: unknown command '" + cmd + "' (tap NAME, hold NAME, drag NAME NAME|X,Y..., type TEXT, wait SECONDS, screen, quit)";
 				break;
 			}
 			return output;
@@ -935,7 +963,8 @@ namespace UnityEngine {
 
 		static string Drag (string rest) {
 			List<string> args = SplitArgs(rest);
-			if (args.Count != 2) return "error: drag needs two names (drag NAME NAME)";
+			if (args.Count >= 2 && args.FindIndex(1, x => Offset(x) == null) < 0) return DragAlong(args);
+			if (args.Count != 2) return "error: drag needs two names (drag NAME NAME, or drag NAME X,Y X,Y ...)";
 			string error;
 			GameObject from = FindTarget(args[0], out error);
 			if ((object)from == null) return error;
@@ -957,6 +986,33 @@ namespace UnityEngine {
 			Press(b, TouchPhase.Ended, to);
 			RunInput();
 			return "drag " + PathOf(from) + " -> " + PathOf(to);
+		}
+
+		// The finger traces a path: screen offsets (X,Y pixels, y up) from where it starts on the object, e.g. round a handle.
+		static string DragAlong (List<string> args) {
+			string error;
+			GameObject from = FindTarget(args[0], out error);
+			if ((object)from == null) return error;
+			Vector2 a = ScreenPositionOf(from);
+			Vector2 at = a;
+			const int steps = 4;
+			Press(a, TouchPhase.Began, from);
+			for (int n = 1; n < args.Count; n++) {
+				Vector2 next = a + Offset(args[n]).Value;
+				for (int i = 1; i <= steps; i++) Press(Vector2.Lerp(at, next, (float)i / steps), TouchPhase.Moved, from);
+				at = next;
+			}
+			Press(at, TouchPhase.Moved, from);
+			Press(at, TouchPhase.Ended, from);
+			RunInput();
+			return "drag " + PathOf(from) + " along " + string.Join(" ", args.GetRange(1, args.Count - 1));
+		}
+
+		static Vector2? Offset (string s) {
+			string[] xy = s.Split(',');
+			float x, y;
+			if (xy.Length != 2 || !float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) || !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y)) return null;
+			return new Vector2(x, y);
 		}
 
 		static string TypeText (string text) {

@@ -34,6 +34,7 @@ public abstract class GameTest : IDisposable
 	{
 		Host.Reset();
 		Game.RuntimeData.ClearAll();
+		FreshStatics.Restore();
 		BootScene.Start(Server.BaseAddress, DataDir);
 	}
 
