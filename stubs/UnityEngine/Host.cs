@@ -1069,8 +1069,13 @@ namespace UnityEngine {
 
 		// An active object whose path of names ends with the given path; the last match depth first
 		// (the one drawn on top, most recently added).
+		// NAME#N takes the N-th match depth first instead (1 is the first), to pick one of several alike.
 		static GameObject FindTarget (string spec, out string error) {
 			error = null;
+			int nth = 0;
+			int hash = spec.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(spec.Substring(hash + 1), out nth) && nth > 0) spec = spec.Substring(0, hash);
+			else nth = 0;
 			List<string> parts = new List<string>();
 			foreach (string p in spec.Split('/')) {
 				if (p.Trim().Length > 0) parts.Add(Plain(p.Trim()));
@@ -1081,6 +1086,7 @@ namespace UnityEngine {
 			}
 			GameObject found = null;
 			foreach (StringComparison cmp in new StringComparison[] { StringComparison.Ordinal, StringComparison.OrdinalIgnoreCase }) {
+				int seen = 0;
 				foreach (GameObject go in LiveObjects()) {
 					List<string> path = NamePath(go);
 					if (path.Count < parts.Count) continue;
@@ -1088,7 +1094,8 @@ namespace UnityEngine {
 					for (int i = 0; i < parts.Count && match; i++) {
 						match = string.Equals(path[path.Count - parts.Count + i], parts[i], cmp);
 					}
-					if (match) found = go;
+					if (match && (nth == 0 || ++seen == nth)) found = go;
+					if (match && seen == nth && nth > 0) break;
 				}
 				if ((object)found != null) return found;
 			}
