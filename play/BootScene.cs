@@ -57,11 +57,28 @@ public static class BootScene
 		{ "Gacha_ViewPrefab/center", new Vector3(-90f, 0f, 0f) },
 	};
 
+	/// <summary>Parts the art puts under another part of the same prefab: a panel or row the code hides as one.</summary>
+	static readonly Dictionary<string, string> parents = new Dictionary<string, string>
+	{
+		{ "Landing_ViewPrefab/accNameBackgroundLabel", "loginPanel" },
+		{ "Landing_ViewPrefab/accNameLabel", "loginPanel" },
+		{ "Landing_ViewPrefab/accNameInputField", "loginPanel" },
+		{ "Landing_ViewPrefab/accPwdBackgroundLabel", "loginPanel" },
+		{ "Landing_ViewPrefab/accPwdLabel", "loginPanel" },
+		{ "Landing_ViewPrefab/accPwdInputField", "loginPanel" },
+		{ "Landing_ViewPrefab/loginBtton", "loginPanel" },
+		{ "AccountLogin_ViewPrefab/userNameLabel", "userNameRoot" },
+		{ "AccountLogin_ViewPrefab/userNameInputLabel", "userNameRoot" },
+		{ "AccountLogin_ViewPrefab/userNameInstructionLabel", "userNameRoot" },
+		{ "AccountLogin_ViewPrefab/userNameInputButton", "userNameRoot" },
+	};
+
 	public static void Start(string server, string dataDir)
 	{
 		Directory.CreateDirectory(dataDir);
 		foreach (KeyValuePair<string, int> length in listLengths) Host.PlaceholderListLengths[length.Key] = length.Value;
 		foreach (KeyValuePair<string, Vector3> rotation in rotations) Host.PlaceholderRotations[rotation.Key] = rotation.Value;
+		foreach (KeyValuePair<string, string> parent in parents) Host.PlaceholderParents[parent.Key] = parent.Value;
 		Host.DataPath = dataDir;
 		Config.apiServerAddress = server;
 		Host.RegisterScene(0, Build);

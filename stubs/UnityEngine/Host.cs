@@ -48,6 +48,8 @@ namespace UnityEngine {
 		public static Dictionary<string, int> PlaceholderListLengths = new Dictionary<string, int>();
 		// Local rotations (Euler angles) the art sets for one placeholder part, by "<prefab>/<child path>" (the start names those a job needs).
 		public static Dictionary<string, Vector3> PlaceholderRotations = new Dictionary<string, Vector3>();
+		// The part a placeholder part sits under in the art, by "<prefab>/<child path>" → the name of a sibling part made before it.
+		public static Dictionary<string, string> PlaceholderParents = new Dictionary<string, string>();
 
 		// ---- state ----------------------------------------------------------------------------------
 		static readonly List<GameObject> roots = new List<GameObject>();
@@ -549,6 +551,9 @@ namespace UnityEngine {
 			string path = Plain(name);
 			for (GameObject g = go; g.placeholderDepth > 0 && (object)g.tf.parentTf != null && g.tf.parentTf.owner.placeholder; g = g.tf.parentTf.owner) path = Plain(g.tf.parentTf.owner.name) + "/" + path;
 			if (PlaceholderRotations.TryGetValue(path, out euler)) go.tf.localEulerAngles = euler;
+			string under;
+			Transform art;
+			if (PlaceholderParents.TryGetValue(path, out under) && (object)(art = parent.tf.Find(under)) != null) go.tf.SetParent(art, false);
 			return go;
 		}
 

@@ -118,6 +118,7 @@ public class StartTests : GameTest
 		Assert.Contains("titleLabel \"ui.register.accExist\"", Screen);
 		Do("tap Dialog/root/button0", "wait 1");
 		Assert.Contains("AccountLogin_ViewPrefab", Screen);
+		Assert.DoesNotContain("userNameInputButton", Screen);
 		Do("tap nameInputButton", "type " + acc.account, "tap pwdInputButton", "type " + acc.password, "tap okButton", "wait 3");
 		while (Screen.Contains("TalkDialog")) Do("tap TalkDialog/button", "wait 1");
 		Assert.Contains("nameLabel \"" + acc.owner + "\"", Screen);
