@@ -6,7 +6,6 @@ using Game;
 
 public static class BootScene
 {
-	/// <summary>Points the game at the server, keeps PlayerPrefs in dataDir, registers and loads scene 0, then lets the boot run.</summary>
 	/// <summary>How many elements the art gives a prefab's list where the code needs the exact count: one tab a tab name.</summary>
 	static readonly Dictionary<string, int> listLengths = new Dictionary<string, int>
 	{
@@ -71,8 +70,18 @@ public static class BootScene
 		{ "AccountLogin_ViewPrefab/userNameInputLabel", "userNameRoot" },
 		{ "AccountLogin_ViewPrefab/userNameInstructionLabel", "userNameRoot" },
 		{ "AccountLogin_ViewPrefab/userNameInputButton", "userNameRoot" },
+		{ "MainMenu_Left_ViewPrefab/boxNoticeLabel", "boxNoticeT" },
+		{ "MainMenu_Left_ViewPrefab/socialNoticeLabel", "socialNoticeT" },
+		{ "MainMenu_Left_ViewPrefab/achievementNoticeLabel", "achievementNoticeT" },
+		{ "MailContent/textMsg_ContentLabel", "textMsgRoot" },
+		{ "MailContent/textMsg_InfoLabel", "textMsgRoot" },
+		{ "MailContent/textMsg_Button", "textMsgRoot" },
+		{ "MailContent/itemMsg_ContentLabel", "itemMsgRoot" },
+		{ "MailContent/itemMsg_ObjectRoot", "itemMsgRoot" },
+		{ "MailContent/itemMsg_Button", "itemMsgRoot" },
 	};
 
+	/// <summary>Points the game at the server, keeps PlayerPrefs in dataDir, registers and loads scene 0, then lets the boot run.</summary>
 	public static void Start(string server, string dataDir)
 	{
 		Directory.CreateDirectory(dataDir);

@@ -73,6 +73,7 @@ public class MenuTests : GameTest
 		Assert.DoesNotContain(me.Mails, m => m.Type == GameServer.E.MailText);
 		Do("tap MailBox_ViewPrefab/closeButton", "wait 1");
 		Assert.False(LeftBar().boxNoticeT.gameObject.activeSelf);
+		Assert.DoesNotContain("boxNoticeLabel", Screen);
 		AssertNoErrors();
 	}
 
@@ -99,6 +100,7 @@ public class MenuTests : GameTest
 		Do("tap settingButton", "wait 2");
 		Assert.DoesNotContain("Achievement_ViewPrefab", Screen);
 		Assert.False(LeftBar().achievementNoticeT.gameObject.activeSelf);
+		Assert.DoesNotContain("achievementNoticeLabel", Screen);
 		AssertNoErrors();
 	}
 
