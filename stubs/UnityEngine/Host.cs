@@ -548,8 +548,7 @@ namespace UnityEngine {
 			go.placeholderDepth = depth;
 			go.tf.SetParent(parent.tf, false);
 			Vector3 euler;
-			string path = Plain(name);
-			for (GameObject g = go; g.placeholderDepth > 0 && (object)g.tf.parentTf != null && g.tf.parentTf.owner.placeholder; g = g.tf.parentTf.owner) path = Plain(g.tf.parentTf.owner.name) + "/" + path;
+			string path = PrefabPath(go);
 			if (PlaceholderRotations.TryGetValue(path, out euler)) go.tf.localEulerAngles = euler;
 			string under;
 			Transform art;
@@ -622,14 +621,15 @@ namespace UnityEngine {
 		// unless the start names the list's count.
 		static int PlaceholderElements (GameObject go, Type elementType, string field) {
 			if (go.placeholderDepth >= PlaceholderDepth) return 0;
-			string path = "." + field;
-			for (GameObject g = go; ; g = g.tf.parent.gameObject) {
-				path = Plain(g.name) + path;
-				if (g.placeholderDepth == 0 || (object)g.tf.parent == null || !g.tf.parent.gameObject.placeholder) break;
-				path = "/" + path;
-			}
 			int count;
-			return PlaceholderListLengths.TryGetValue(path, out count) ? count : typeof(Object).IsAssignableFrom(elementType) ? PlaceholderListLength : 0;
+			return PlaceholderListLengths.TryGetValue(PrefabPath(go) + "." + field, out count) ? count : typeof(Object).IsAssignableFrom(elementType) ? PlaceholderListLength : 0;
+		}
+
+		// The names from a placeholder prefab's root down to go, as the start's tables name a part: "<prefab>/<child path>".
+		static string PrefabPath (GameObject go) {
+			string path = Plain(go.name);
+			for (GameObject g = go; g.placeholderDepth > 0 && (object)g.tf.parentTf != null && g.tf.parentTf.owner.placeholder; g = g.tf.parentTf.owner) path = Plain(g.tf.parentTf.owner.name) + "/" + path;
+			return path;
 		}
 
 		static Object FieldPlaceholder (GameObject parent, string name, Type type, int depth) {
