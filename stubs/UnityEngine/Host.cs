@@ -89,6 +89,7 @@ namespace UnityEngine {
 			public Vector2 position;
 			public TouchPhase phase;
 			public GameObject aim;
+			public KeyCode keyDown, keyUp;
 		}
 
 		// ---- scenes ---------------------------------------------------------------------------------
@@ -832,6 +833,8 @@ namespace UnityEngine {
 				return;
 			}
 			InputStep s = inputSteps.Dequeue();
+			if (s.keyDown != KeyCode.None) Input.keysDown.Add(s.keyDown);
+			if (s.keyUp != KeyCode.None) Input.keysUp.Add(s.keyUp);
 			aim = s.aim;
 			if (!s.touching) return;
 			Touch t = new Touch();
@@ -931,6 +934,17 @@ namespace UnityEngine {
 					output = "waited " + seconds.ToString(CultureInfo.InvariantCulture) + " s";
 				}
 				break;
+			case "back":
+				// The device's back button, which Unity reports as the Escape key: down one frame, up the next.
+				InputStep down = new InputStep();
+				down.keyDown = KeyCode.Escape;
+				InputStep up = new InputStep();
+				up.keyUp = KeyCode.Escape;
+				inputSteps.Enqueue(down);
+				inputSteps.Enqueue(up);
+				RunInput();
+				output = "back";
+				break;
 			case "screen":
 				output = ScreenText();
 				break;
@@ -939,7 +953,7 @@ namespace UnityEngine {
 				output = "bye";
 				break;
 			default:
-				output = "error: unknown command '" + cmd + "' (tap NAME, hold NAME, drag NAME NAME|X,Y..., type TEXT, wait SECONDS, screen, quit)";
+				output = "error: unknown command '" + cmd + "' (tap NAME, hold NAME, drag NAME NAME|X,Y..., type TEXT, back, wait SECONDS, screen, quit)";
 				break;
 			}
 			return output;

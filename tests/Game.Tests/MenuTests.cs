@@ -195,7 +195,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J49_HeaderNameIdToggleAndEventBanner()
+	public void J49_HeaderNameIdToggleEventBannerAndTheBackButtonsExitDialog()
 	{
 		var acc = ReachMenu();
 		Do("tap nameButton");
@@ -206,6 +206,13 @@ public class MenuTests : GameTest
 		Do("tap bannerList0/selfButton", "wait 1");
 		Assert.Contains("/page/event1", WebView().url);
 		Assert.Contains("uid=" + Game.RuntimeData.user.uid, WebView().url);
+
+		Do("back");
+		Assert.Contains("titleLabel \"dialog.exitGame\"", Screen);
+		Do("tap Dialog/root/button1");
+		Assert.DoesNotContain("dialog.exitGame", Screen);
+		Do("back", "tap Dialog/root/button0");
+		Assert.True(UnityEngine.Host.QuitRequested);
 		AssertNoErrors();
 	}
 
