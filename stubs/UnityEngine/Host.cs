@@ -1062,8 +1062,12 @@ namespace UnityEngine {
 					args.Add(s.Substring(i + 1, end - i - 1));
 					i = end + 1;
 				} else {
-					int end = i;
-					while (end < s.Length && !char.IsWhiteSpace(s[end])) end++;
+					// A name's [TEXT] may hold spaces.
+					int end = i, depth = 0;
+					for (; end < s.Length && (depth > 0 || !char.IsWhiteSpace(s[end])); end++) {
+						if (s[end] == '[') depth++;
+						else if (s[end] == ']') depth--;
+					}
 					args.Add(s.Substring(i, end - i));
 					i = end;
 				}
@@ -1088,7 +1092,8 @@ namespace UnityEngine {
 
 		// An active object whose path of names ends with the given path; the last match depth first
 		// (the one drawn on top, most recently added).
-		// NAME#N takes the N-th match depth first instead (1 is the first), to pick one of several alike.
+		// NAME#N takes the N-th match depth first instead (1 is the first), to pick one of several alike;
+		// a part NAME[TEXT] matches only an object that shows TEXT (PartMatches).
 		static GameObject FindTarget (string spec, out string error) {
 			error = null;
 			int nth = 0;
@@ -1107,11 +1112,12 @@ namespace UnityEngine {
 			foreach (StringComparison cmp in new StringComparison[] { StringComparison.Ordinal, StringComparison.OrdinalIgnoreCase }) {
 				int seen = 0;
 				foreach (GameObject go in LiveObjects()) {
-					List<string> path = NamePath(go);
+					List<GameObject> path = new List<GameObject>();
+					for (Transform t = go.tf; (object)t != null; t = t.parentTf) path.Insert(0, t.owner);
 					if (path.Count < parts.Count) continue;
 					bool match = true;
 					for (int i = 0; i < parts.Count && match; i++) {
-						match = string.Equals(path[path.Count - parts.Count + i], parts[i], cmp);
+						match = PartMatches(path[path.Count - parts.Count + i], parts[i], cmp);
 					}
 					if (match && (nth == 0 || ++seen == nth)) found = go;
 					if (match && seen == nth && nth > 0) break;
@@ -1120,6 +1126,28 @@ namespace UnityEngine {
 			}
 			error = "error: no active object '" + spec + "' (see: screen)";
 			return null;
+		}
+
+		// NAME[TEXT] is an object named NAME that shows TEXT on one of its active text meshes (a card by the name it shows).
+		static bool PartMatches (GameObject go, string part, StringComparison cmp) {
+			string text = null;
+			int open = part.IndexOf('[');
+			if (open > 0 && part.EndsWith("]", StringComparison.Ordinal)) {
+				text = part.Substring(open + 1, part.Length - open - 2);
+				part = part.Substring(0, open);
+			}
+			return string.Equals(Plain(go.name), part, cmp) && (text == null || ShowsText(go, text));
+		}
+
+		static bool ShowsText (GameObject go, string text) {
+			foreach (Component c in go.components) {
+				TextMesh tm = c as TextMesh;
+				if ((object)tm != null && !c.destroyed && tm.text == text) return true;
+			}
+			foreach (Transform child in go.tf.children) {
+				if (child.owner.activeSelf && ShowsText(child.owner, text)) return true;
+			}
+			return false;
 		}
 
 		// Under each root, the active objects that show text or can be tapped, indented by nesting;

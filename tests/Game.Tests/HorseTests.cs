@@ -25,33 +25,39 @@ public class HorseTests : GameTest
 	}
 
 	/// <summary>
-	/// Cards of one kind share one object name, so the one showing this text gets a name of its own for the touch
-	/// commands (as a player picks the card by what is written on it). Returns the path of its button.
+	/// Cards of one kind share one object name: a player picks the card by what is written on it (NAME[TEXT]), or by
+	/// its place among the cards (NAME#N) when it shows no name. Returns the touch name of its button.
 	/// </summary>
 	string Pick(string text, string within = null)
 	{
 		Transform found = null;
-		string button = null;
+		string kind = null, button = null;
+		int place = 0, horseCards = 0;
 		foreach (Transform t in Live(GameBase.instance.transform))
 		{
+			bool horseCard = t.name.StartsWith("HorseInfoCard") && !t.name.StartsWith("HorseInfoCard_Add");
+			if (horseCard) horseCards++;
 			if (within != null && !PathOf(t).Contains("/" + within + "/"))
 			{
 				continue;
 			}
-			if (t.name.StartsWith("HorseInfoCard") && !t.name.StartsWith("HorseInfoCard_Add") && t.GetComponent<HorseInfoCard>().nameLabel.text == text)
+			if (horseCard && t.GetComponent<HorseInfoCard>().nameLabel.text == text)
 			{
 				found = t;
+				kind = "HorseInfoCard";
 				button = "/button";
+				place = horseCards;
 			}
 			else if (t.name.StartsWith("ItemCard") && t.GetComponent<ItemCard>().itemNameLabel.text == text)
 			{
 				found = t;
+				kind = "ItemCard";
 				button = "/draggableButton";
 			}
 		}
 		Assert.True(found != null, "no card '" + text + "' on the screen");
-		found.name = "Card_" + text.Replace(" ", "");
-		return found.name + button;
+		if (text.Length == 0) return kind + button + "#" + place;
+		return (within != null ? within + "/" + found.parent.name + "/" : "") + kind + "[" + text + "]" + button;
 	}
 
 	/// <summary>Asserts the screen shows the lines (compared without their indent), printing the screen when it does not.</summary>

@@ -29,32 +29,30 @@ public class JockeyTests : GameTest
 
 	Jockey Hiro { get { return user.Jockeys.Single(j => j.Name == "Hiro"); } }
 
-	/// <summary>The item cards share one name; the card with this item gets a name of its own (as a player picks it by
-	/// the name printed on it).</summary>
+	/// <summary>The item cards share one name: a player picks the card in this list by the name printed on it.</summary>
 	string Card(ScrollView list, string itemName)
 	{
 		ItemCard card = list.arrangeContainer.childList.Cast<ItemCard>().Last(c => c.itemData.name == itemName);
-		card.name = "Card_" + itemName.Replace(" ", "");
-		return card.name + "/draggableButton";
+		return list.name.Replace("(Clone)", "") + "/" + card.transform.parent.name + "/ItemCard[" + itemName + "]/draggableButton";
 	}
 
 	JockeyInfo_View Info { get { return ViewController.GetPopupView<JockeyInfo_View>(ViewIdentifier.JockeyInfo_View); } }
 
 	JockeySilk_View Silk { get { return ViewController.GetPopupView<JockeySilk_View>(ViewIdentifier.JockeySilk_View); } }
 
-	/// <summary>The silk options show only art: the option of this pattern or colour gets a name of its own.</summary>
+	/// <summary>The silk options show only art: a player picks the option of this pattern or colour by its place (NAME#N).</summary>
 	string Pattern(int id)
 	{
-		var o = Silk.patternScrollView.arrangeContainer.childList.Cast<JockeySilk_PatternOption>().Last(x => x.patternID == id);
-		o.name = "Pattern" + id;
-		return o.name + "/button";
+		var options = Silk.patternScrollView.arrangeContainer.childList.Cast<JockeySilk_PatternOption>().ToList();
+		var o = options.Last(x => x.patternID == id);
+		return o.name.Replace("(Clone)", "") + "/button#" + (options.IndexOf(o) + 1);
 	}
 
 	string Colour(int id)
 	{
-		var o = Silk.colorScrollView.arrangeContainer.childList.Cast<JockeySilk_ColorOption>().Last(x => x.colorID == id);
-		o.name = "Colour" + id;
-		return o.name + "/button";
+		var options = Silk.colorScrollView.arrangeContainer.childList.Cast<JockeySilk_ColorOption>().ToList();
+		var o = options.Last(x => x.colorID == id);
+		return o.name.Replace("(Clone)", "") + "/button#" + (options.IndexOf(o) + 1);
 	}
 
 	[Fact]

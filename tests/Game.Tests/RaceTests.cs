@@ -21,12 +21,11 @@ public class RaceTests : GameTest
 		horse = user.Horses.First(h => h.Type == E.Race && h.Status == E.CanRace);
 	}
 
-	/// <summary>The horse cards share one name, so the card showing this horse gets one of its own (the name on it).</summary>
+	/// <summary>The horse cards share one name: a player picks the card by the horse's name on it.</summary>
 	string Card(string horseName)
 	{
 		HorseInfoCard card = Cards<HorseInfoCard>(Game.GameBase.instance.transform).Last(c => c.gameObject.activeInHierarchy && c.nameLabel.text == horseName);
-		card.name = "Card_" + horseName.Replace(" ", "");
-		return card.name + "/button";
+		return "HorseInfoCard[" + horseName + "]/button";
 	}
 
 	static System.Collections.Generic.IEnumerable<T> Cards<T>(Transform t) where T : Component
@@ -93,8 +92,7 @@ public class RaceTests : GameTest
 		// Holding the own jockey's card shows the jockey (ViewIdentifier.JockeyInfo_Host_View).
 		Jockey own = user.Jockeys.First();
 		JockeyCard card = Cards<JockeyCard>(Game.GameBase.instance.transform).Last(c => c.gameObject.activeInHierarchy && !c.isGuest && c.nameLabel.text == own.Name);
-		card.name = "Card_" + own.Name;
-		Do("hold Card_" + own.Name + "/button", "wait 1");
+		Do("hold JockeyCard[" + own.Name + "]/button", "wait 1");
 		Assert.Contains("\"" + own.Name + "\"", Part("JockeyInfo_ViewPrefab"));
 		AssertNoErrors();
 	}

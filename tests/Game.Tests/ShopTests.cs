@@ -15,16 +15,15 @@ public class ShopTests : GameTest
 	}
 
 	/// <summary>
-	/// Rows and tabs of one kind share one name, so the one whose label reads <paramref name="label"/> gets a name of its
-	/// own for the touch commands (as a player picks a row by what it says).
+	/// Rows and tabs of one kind share one name: a player picks the one whose label reads <paramref name="label"/> by what
+	/// it says (NAME[TEXT]).
 	/// </summary>
 	string Named(string kind, string label)
 	{
 		Transform found = All(Game.GameBase.instance.transform).LastOrDefault(t => t.name.StartsWith(kind) && t.gameObject.activeInHierarchy
 			&& All(t).Any(l => l.gameObject.activeInHierarchy && l.GetComponent<TextMesh>() != null && l.GetComponent<TextMesh>().text == label));
 		Assert.True(found != null, "no " + kind + " reads " + label + ":\n" + Screen);
-		found.name = kind + "_" + label.Replace(" ", "").Replace(".", "");
-		return found.name;
+		return found.name.Replace("(Clone)", "") + "[" + label + "]";
 	}
 
 	static IEnumerable<Transform> All(Transform t)
