@@ -414,30 +414,16 @@ namespace GameServer
 			};
 		}
 
+		private static readonly string[] ProfileKeys = { "userID", "uIcon", "uName", "uExp", "uG1", "uG2", "uG3", "lastSeason", "seasonWinner",
+			"uSilk", "silkMainCID", "silkSubCID", "silkPID", "uCc", "uMaster", "uRaceRecord", "uRaceGalary", "uTotalPrize" };
+
 		/// <summary>
-		/// The public profile (Data.Friend).
+		/// The public profile (Data.Friend): the user's fields that others may see.
 		/// </summary>
 		public JObject FriendJson()
 		{
-			return new JObject
-			{
-				["userID"] = UserID,
-				["uIcon"] = Icon,
-				["uName"] = Name,
-				["uExp"] = Exp,
-				["uG1"] = G1, ["uG2"] = G2, ["uG3"] = G3,
-				["lastSeason"] = 0,
-				["seasonWinner"] = new JArray(),
-				["uSilk"] = new JArray(Silks),
-				["silkMainCID"] = SilkMain,
-				["silkSubCID"] = SilkSub,
-				["silkPID"] = SilkP,
-				["uCc"] = Cc,
-				["uMaster"] = Master,
-				["uRaceRecord"] = new JArray(RaceRecord),
-				["uRaceGalary"] = new JArray(RaceGalary),
-				["uTotalPrize"] = TotalPrize,
-			};
+			JObject user = ToJson();
+			return new JObject(ProfileKeys.Select(key => user.Property(key)));
 		}
 
 		private static JObject Dict(Dictionary<int, int> d)
