@@ -203,6 +203,8 @@ public class Bet_View : View {
 		}
 
 		if(betList != null){
+			// Picks from the full-screen form become the inline form's, which UpdateBetUI and Confirm read.
+			form.selectedHorseIDList = betList;
 			for (int i =0;i< betList.Count;i++){
 				betHorseNames[i].gameObject.SetActive(true);
 				betHorseRates[i].gameObject.SetActive(true);

@@ -518,21 +518,21 @@ public class HorseInfo_View : View
 	void FoodDropIn(DraggableButton button, Action onComplete)
 	{
 		ShowTutorial();
-		// Status 1 means not trainable yet and status 3 means already fed. Both stop the drop with
-		// a message and send no request.
-		if(data.status == 1)
-		{
-			DialogController.ShowTalk(0, Translate.T("dialog.horse.status.FeedNotTrained"));
-			return;
-		}
-		else if(data.status == 3)
-		{
-			DialogController.ShowTalk(0, Translate.T("dialog.horse.status.feeded"));
-			return;
-		}
 		ItemCard card = button.GetComponent<ItemCard>();
 		if (card != null && card.isFood)
 		{
+			// Status 1 means not trainable yet and status 3 means already fed. Both stop the drop with
+			// a message and send no request.
+			if(data.status == 1)
+			{
+				DialogController.ShowTalk(0, Translate.T("dialog.horse.status.FeedNotTrained"));
+				return;
+			}
+			else if(data.status == 3)
+			{
+				DialogController.ShowTalk(0, Translate.T("dialog.horse.status.feeded"));
+				return;
+			}
 			Data.FoodData food = card.foodData;
 			DialogSetting setting = null;
 			// During the tutorial the confirm dialog has no back button, so the guided feeding

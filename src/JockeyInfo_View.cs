@@ -680,7 +680,7 @@ public class JockeyInfo_View : View
         // The bar takes a fraction of max stamina. For example, 30 of 120 gives 0.25. The local
         // data is replaced with the server's copy afterwards, so the full-stamina check uses the
         // new values.
-        staminaBar.ChangeValue((float)jData.stamina / (float)jData.maxStamina);
+        staminaBar.ChangeValue((float)jData.stamina / (float)jData.maxStamina, UIProgressBar.DescType.intOverint);
         data = jData;
         DialogController.Show(new DialogSetting(Translate.T("dialog.jockey.staminaRecovered"), Translate.T("keyword.ok")));
         SetupItemScrollView();

@@ -340,12 +340,12 @@ public class Race_View : View
 	{
 		if(i == 0)
 		{
-			raceRegularTabPanel.OnSwitch(0);
+			raceRegularTabPanel.OnSwitch(0, true);
 		}
 		else
 		{
 			// Switching to "other" opens on index 2, the master list, not on the first tab.
-			raceOtherTabPanel.OnSwitch(2);
+			raceOtherTabPanel.OnSwitch(2, true);
 		}
 	}
 

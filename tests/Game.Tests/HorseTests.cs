@@ -91,10 +91,10 @@ public class HorseTests : GameTest
 	public void J6_FeedRaceHorse_UsesTheFoodAndRaisesItsStats()
 	{
 		Enter();
-		Horse h = ServerHorse("Morning Star");
+		Horse h = ServerHorse("Dawn");
 		Assert.Equal(E.CanFeed, h.Status);
 		float start = h.Start;
-		Do("tap " + Pick("Morning Star"), "wait 1");
+		Do("tap " + Pick("Dawn"), "wait 1");
 		Do("drag " + Pick("Carrot") + " viewCover", "wait 1");
 		Sees("ui.confirmUseFood");
 		Do("tap Dialog/root/button0", "wait 2");
@@ -112,17 +112,17 @@ public class HorseTests : GameTest
 	public void J6_FeedIsRefusedForAFedOrUntrainedHorse_AndNothingIsSent()
 	{
 		Enter();
-		Do("tap " + Pick("Silver Wind"), "wait 1");
+		Do("tap " + Pick("Gale"), "wait 1");
 		Do("drag " + Pick("Carrot") + " viewCover", "wait 1");
 		Sees("contentLabel \"dialog.horse.status.feeded\"");
 		Assert.DoesNotContain("ui.confirmUseFood", Screen);
 		Do("tap TalkDialog/button", "tap HorseInfo_ViewPrefab/closeButton", "wait 2");
-		Do("tap " + Pick("Swift Arrow"), "wait 1");
+		Do("tap " + Pick("Arrow"), "wait 1");
 		Do("drag " + Pick("Carrot") + " viewCover", "wait 1");
 		Sees("contentLabel \"dialog.horse.status.FeedNotTrained\"");
 		Assert.Equal(5, user.Foods[2]);
-		Assert.Equal(E.CanRace, ServerHorse("Silver Wind").Status);
-		Assert.Equal(E.CanTrain, ServerHorse("Swift Arrow").Status);
+		Assert.Equal(E.CanRace, ServerHorse("Gale").Status);
+		Assert.Equal(E.CanTrain, ServerHorse("Arrow").Status);
 		AssertNoErrors();
 	}
 
@@ -130,10 +130,10 @@ public class HorseTests : GameTest
 	public void J7_FeedBreedHorse_SliderPicksTheCountAndAFullBarRaisesTheLimit()
 	{
 		Enter();
-		Horse dam = ServerHorse("Lucky Clover");
+		Horse dam = ServerHorse("Lucky");
 		dam.BreedProgress = 0.8f;
 		Do("tap farmButton", "wait 2");
-		Do("tap " + Pick("Lucky Clover"), "wait 1");
+		Do("tap " + Pick("Lucky"), "wait 1");
 		Do("drag " + Pick("Carrot") + " feedDropArea", "wait 1");
 		Sees("maxLabel \"5\"");
 		Do("drag slider/unit maxLabel", "tap SliderPopup_ViewPrefab/okButton", "wait 1");
@@ -153,15 +153,15 @@ public class HorseTests : GameTest
 	public void J8_TrainRaisesTheFacilitysStatAndTakesOneAP()
 	{
 		Enter();
-		Horse h = ServerHorse("Swift Arrow");
+		Horse h = ServerHorse("Arrow");
 		float gut = h.Gut;
 		Do("tap houseButton", "wait 2");
-		Do("drag " + Pick("Swift Arrow") + " dirtButton", "wait 2");
-		Sees("horseName \"Swift Arrow\"");
+		Do("drag " + Pick("Arrow") + " dirtButton", "wait 2");
+		Sees("horseName \"Arrow\"");
 		Do("tap Train_ViewPrefab/confirmButton", "wait 5");
 		Sees("apBar/label \"19/20\"");
 		Sees("tiredBar/label \"18%\"");
-		Sees("horseNameLabel \"Swift Arrow\"\n              horseStatusLabel \"ui.horse.status.canFeed\"");
+		Sees("horseNameLabel \"Arrow\"\n              horseStatusLabel \"ui.horse.status.canFeed\"");
 		Assert.Equal(gut + 3, h.Gut);
 		Assert.Equal(19, user.AP);
 		Assert.Equal(19, RuntimeData.user.AP);
@@ -174,10 +174,10 @@ public class HorseTests : GameTest
 	{
 		Enter();
 		Do("tap houseButton", "wait 2");
-		Do("drag " + Pick("Night Runner") + " dirtButton", "wait 1");
+		Do("drag " + Pick("Dusk") + " dirtButton", "wait 1");
 		Sees("titleLabel \"ui.train.invalidHorseType\"");
 		Do("tap Dialog/root/button0");
-		Do("drag " + Pick("Morning Star") + " grassButton", "wait 1");
+		Do("drag " + Pick("Dawn") + " grassButton", "wait 1");
 		Sees("contentLabel \"dialog.horse.status.trained\"");
 		Assert.DoesNotContain("Train_ViewPrefab", Screen);
 		Assert.Equal(20, user.AP);
@@ -189,7 +189,7 @@ public class HorseTests : GameTest
 	{
 		Enter();
 		Do("tap farmButton", "wait 2", "tap Farm_Bottom_ViewPrefab/breedButton", "wait 2");
-		Do("drag " + Pick("Red Comet", "maleScrollView") + " maleDropArea", "drag " + Pick("Lucky Clover", "femaleScrollView") + " femaleDropArea", "tap confirmParentButton", "wait 1");
+		Do("drag " + Pick("Ruby", "maleScrollView") + " maleDropArea", "drag " + Pick("Lucky", "femaleScrollView") + " femaleDropArea", "tap confirmParentButton", "wait 1");
 		Do("drag " + Pick("Colt Charm") + " usedItemScrollView/scrollArea", "wait 1");
 		Sees("usedItemScrollView\narrangeContainer\nboxCollider [button]\nItemCard\nitemNameLabel \"Colt Charm\"");
 		Sees("itemNameLabel \"Colt Charm\"\nitemCountLabel \"X1\"");
@@ -198,7 +198,7 @@ public class HorseTests : GameTest
 		Horse foal = user.Horses.Last();
 		Assert.Equal(E.Child, foal.Type);
 		Assert.Equal(E.Male, foal.Sex);
-		Assert.Equal(1, ServerHorse("Lucky Clover").BreedUsed);
+		Assert.Equal(1, ServerHorse("Lucky").BreedUsed);
 		Do("tap TalkDialog/button", "tap inputButton", "type Blazing", "tap confirmNameButton", "wait 3");
 		Sees("breedNameLabel \"Blazi\"");
 		Sees("farmCapacityLabel \"(3/4)\"");
@@ -212,14 +212,18 @@ public class HorseTests : GameTest
 	{
 		Enter();
 		Do("tap farmButton", "wait 2", "tap Farm_Bottom_ViewPrefab/breedButton", "wait 2");
-		Do("drag " + Pick("Red Comet", "maleScrollView") + " maleDropArea", "tap confirmParentButton", "wait 1");
+		Do("drag " + Pick("Ruby", "maleScrollView") + " maleDropArea", "tap confirmParentButton", "wait 1");
 		Sees("titleLabel \"ui.breed.ParentEmpty\"");
 		Sees("subtitleLabel \"keyword.selectkeyword.parent\"");
-		Do("tap Dialog/root/button0", "drag " + Pick("Lucky Clover", "femaleScrollView") + " femaleDropArea", "tap confirmParentButton", "wait 1", "tap confirmItemButton", "wait 10");
+		Do("tap Dialog/root/button0", "drag " + Pick("Lucky", "femaleScrollView") + " femaleDropArea", "tap confirmParentButton", "wait 1", "tap confirmItemButton", "wait 10");
 		Do("tap TalkDialog/button", "tap confirmNameButton", "wait 1");
 		Sees("contentLabel \"ui.breed.pleaseNaming\"");
 		Sees("subtitleLabel \"keyword.horseChildkeyword.naming\"");
 		Assert.Equal("", user.Horses.Last().Name);
+		// J12: a random name from the data asset is accepted and names the foal.
+		Do("tap TalkDialog/button", "tap randomButton", "tap confirmNameButton", "wait 3");
+		Assert.Contains(user.Horses.Last().Name, Database.instance.randomNameList);
+		Sees("breedNameLabel \"" + user.Horses.Last().Name + "\"");
 		AssertNoErrors();
 	}
 
@@ -229,12 +233,12 @@ public class HorseTests : GameTest
 		Enter();
 		user.ChildFarmCapacity = 2;
 		Do("tap farmButton", "wait 2", "tap Farm_Bottom_ViewPrefab/breedButton", "wait 2");
-		Do("drag " + Pick("Red Comet", "maleScrollView") + " maleDropArea", "drag " + Pick("Lucky Clover", "femaleScrollView") + " femaleDropArea", "tap confirmParentButton", "wait 1");
+		Do("drag " + Pick("Ruby", "maleScrollView") + " maleDropArea", "drag " + Pick("Lucky", "femaleScrollView") + " femaleDropArea", "tap confirmParentButton", "wait 1");
 		Do("tap confirmItemButton", "wait 2");
 		Sees("titleLabel \"error.32\"");
 		Sees("subtitleLabel \"keyword.horseChildkeyword.predict\"");
 		Assert.Equal(2, user.HorsesOfType(E.Child).Count());
-		Assert.Equal(0, ServerHorse("Lucky Clover").BreedUsed);
+		Assert.Equal(0, ServerHorse("Lucky").BreedUsed);
 		AssertNoErrors();
 	}
 
@@ -268,10 +272,10 @@ public class HorseTests : GameTest
 	public void J11_GrowAFoalWhoseTimeIsUp_ForFree()
 	{
 		Enter();
-		Horse foal = ServerHorse("Night Runner");
+		Horse foal = ServerHorse("Dusk");
 		int gold = user.Currency[E.CurGold];
 		Do("tap farmButton", "wait 2");
-		Do("tap " + Pick("Night Runner"), "wait 1");
+		Do("tap " + Pick("Dusk"), "wait 1");
 		Sees("houseButton [button]\n        text \"ui.goHouse\"");
 		Do("tap houseButton", "wait 2");
 		Sees("titleLabel \"ui.horseGoHouse\"");
@@ -286,15 +290,15 @@ public class HorseTests : GameTest
 	public void J13_RetireMovesTheHorseToTheBreedFarm()
 	{
 		Enter();
-		Horse h = ServerHorse("Silver Wind");
-		Do("tap " + Pick("Silver Wind"), "wait 1", "tap retireButton", "wait 1");
+		Horse h = ServerHorse("Gale");
+		Do("tap " + Pick("Gale"), "wait 1", "tap retireButton", "wait 1");
 		Sees("titleLabel \"dialog.horse.retire\"");
 		Do("tap Dialog/root/button0", "wait 2");
 		Sees("titleLabel \"dialog.horse.retired\"");
 		Sees("houseCapacityLabel \"(2/6)\"");
-		Assert.DoesNotContain("Silver Wind", Screen);
+		Assert.DoesNotContain("Gale", Screen);
 		Do("tap Dialog/root/button0", "tap farmButton", "wait 2");
-		Sees("breedNameLabel \"Silver Wind\"");
+		Sees("breedNameLabel \"Gale\"");
 		Assert.Equal(E.Retire, h.Type);
 		Assert.True(RuntimeData.breedHorseDict.ContainsKey(h.ID));
 		AssertNoErrors();
@@ -305,11 +309,11 @@ public class HorseTests : GameTest
 	{
 		Enter();
 		user.FarmCapacity = 2;
-		Do("tap " + Pick("Silver Wind"), "wait 1", "tap retireButton", "wait 1", "tap Dialog/root/button0", "wait 2");
+		Do("tap " + Pick("Gale"), "wait 1", "tap retireButton", "wait 1", "tap Dialog/root/button0", "wait 2");
 		Sees("HorseInfo_ViewPrefab");
 		Sees("DialogLayer/Dialog");
-		Assert.Equal(E.Race, ServerHorse("Silver Wind").Type);
-		Assert.True(RuntimeData.raceHorseDict.ContainsKey(ServerHorse("Silver Wind").ID));
+		Assert.Equal(E.Race, ServerHorse("Gale").Type);
+		Assert.True(RuntimeData.raceHorseDict.ContainsKey(ServerHorse("Gale").ID));
 		AssertNoErrors();
 	}
 
@@ -317,15 +321,15 @@ public class HorseTests : GameTest
 	public void J14_SellAFoal_ItIsGoneAndThePriceIsPaid()
 	{
 		Enter();
-		Horse foal = ServerHorse("Night Runner");
+		Horse foal = ServerHorse("Dusk");
 		int cash = user.Currency[E.CurCash];
 		Do("tap farmButton", "wait 2");
-		Do("tap " + Pick("Night Runner"), "wait 1", "tap sellButton", "wait 1");
+		Do("tap " + Pick("Dusk"), "wait 1", "tap sellButton", "wait 1");
 		Sees("titleLabel \"dialog.SellChilddialog.sellPredict\"");
 		Do("tap Dialog/root/button0", "wait 2");
 		Sees("titleLabel \"dialog.sellSuccess\"");
 		Sees("cashLabel \"" + (cash + Cfg.SellTrainCost) + "keyword.tenThousand\"");
-		Assert.DoesNotContain("Night Runner", Screen);
+		Assert.DoesNotContain("Dusk", Screen);
 		Assert.DoesNotContain(foal, user.Horses);
 		Assert.False(RuntimeData.childHorseDict.ContainsKey(foal.ID));
 		Assert.Equal(cash + Cfg.SellTrainCost, user.Currency[E.CurCash]);
@@ -336,10 +340,11 @@ public class HorseTests : GameTest
 	public void J15_EquipAnAccessory_AWornOneIsRefused_TapTheSlotToRemove()
 	{
 		Enter();
-		Horse h = ServerHorse("Morning Star");
-		Do("tap " + Pick("Morning Star"), "wait 1", "tap tabList2", "wait 1");
+		Horse h = ServerHorse("Gale");
+		Do("tap " + Pick("Gale"), "wait 1", "tap tabList2", "wait 1");
 		Do("drag " + Pick("White Bandages", "accessoryScrollView") + " viewCover", "wait 1");
 		Sees("footRoot/ItemCard\n        itemNameLabel \"White Bandages\"");
+		Assert.DoesNotContain("dialog.horse.status.feeded", Screen);
 		Assert.Single(h.Accessory);
 		Do("drag " + Pick("White Bandages", "accessoryScrollView") + " headButton", "wait 1");
 		Sees("titleLabel \"dialog.horse.usedAccessory\"");

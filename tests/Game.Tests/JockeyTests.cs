@@ -164,9 +164,10 @@ public class JockeyTests : GameTest
 		OpenHiro();
 		Do("drag " + Card(Info.itemScrollView, "Vitality Drink") + " ItemDropArea");
 		Assert.Contains("dialog.useItem", Screen);
-		Do("tap Dialog/root/button0", "wait 2");
+		Do("tap Dialog/root/button0", "wait 4");
 		Assert.Contains("dialog.jockey.staminaRecovered", Screen);
 		Assert.Contains("staminaBar/label \"100/100\"", Screen);
+		Assert.Equal("100/100", Info.staminaBar.label.text);
 		Assert.Equal(100, Hiro.Stamina);
 		Assert.Equal(100, Game.RuntimeData.hostJockeyDict[Hiro.ID].stamina);
 		int left = user.Consumables.Values.Sum();

@@ -130,6 +130,7 @@ public class MenuTests : GameTest
 		Assert.Contains("nameLabel \"Champ\"", Screen);
 		Assert.Equal("Champ", me.Name);
 		Assert.Equal(gold - GameServer.Cfg.RenameCost, me.Currency[GameServer.E.CurGold]);
+		Assert.Contains("goldLabel \"" + (gold - GameServer.Cfg.RenameCost) + "\"", Screen);
 		AssertNoErrors();
 	}
 

@@ -55,6 +55,12 @@ public class RaceTests : GameTest
 		return s.Substring(i);
 	}
 
+	string Between(string from, string to)
+	{
+		string s = Part(from);
+		return s.Substring(0, s.IndexOf(to));
+	}
+
 	[Fact]
 	public void J24_ReadyHorseDroppedOnRaceButtonGoesThroughRaceAndJockeyToBetView()
 	{
@@ -81,7 +87,13 @@ public class RaceTests : GameTest
 		Assert.DoesNotContain("Race_ViewPrefab", Screen);
 		Do("tap TalkDialog/button", "wait 1");
 
-		Do("drag " + Card(horse.Name) + " raceButton", "wait 2", "tap confirmButton", "wait 1");
+		Do("drag " + Card(horse.Name) + " raceButton", "wait 2");
+		// The main tabs show their lists: "other" opens on the masters, back to "regular" on G1.
+		Do("tap raceRegularTabPanel/tabList1", "tap raceTabPanel/tabList1", "wait 1");
+		Assert.Contains("raceNameLabel \"Masters\"", Between("raceOtherScrollView", "raceOptionRoot"));
+		Do("tap raceTabPanel/tabList0", "wait 1");
+		Assert.Contains("raceNameLabel \"Grand Prix\"", Between("raceRegularScrollView", "raceOtherTabPanel"));
+		Do("tap confirmButton", "wait 1");
 		Assert.Contains("titleLabel \"ui.race.warnSelectRace\"", Part("DialogLayer/Dialog"));
 		Do("tap Dialog/root/button0", "tap raceRegularScrollView/arrangeContainer/RaceOption/selectButton", "wait 1", "tap confirmButton", "wait 1");
 		Assert.Contains("titleLabel \"ui.race.warnSelectJockey\"", Part("DialogLayer/Dialog"));
@@ -108,11 +120,14 @@ public class RaceTests : GameTest
 
 		Do("tap Dialog/root/button0", "drag slider/unit startButton", "wait 1");
 		Assert.Contains("betNumLabel \"5000\"", Part("Bet_ViewPrefab"));
+		// A pick in the full-screen form replaces the inline one and gives the bet's rate.
+		Do("tap fullScreenButton", "wait 1", "tap HorseForm_ViewPrefab/form/scrollView/arrangeContainer/FormOption[2]/radioButton", "tap HorseForm_ViewPrefab/closeButton", "wait 1");
+		Assert.Contains("finalRateLabel \"" + Game.RuntimeData.attendHouseDict[2].betRatio + "keyword.rate\"", Part("Bet_ViewPrefab"));
 		Do("tap startButton", "wait 5");
 		Assert.Contains("GamePlay_ViewPrefab", Screen);
 		Assert.Null(user.Pending);
 		Assert.Equal(5000, Game.RuntimeData.betAmmount);
-		Assert.Equal(new System.Collections.Generic.List<int> { 16 }, Game.RuntimeData.betList);
+		Assert.Equal(new System.Collections.Generic.List<int> { 2 }, Game.RuntimeData.betList);
 		Assert.Equal(tokens - 5000 + Game.RuntimeData.racePrize.token + Game.RuntimeData.racePrize.betToken, user.Currency[E.CurToken]);
 		AssertNoErrors();
 	}

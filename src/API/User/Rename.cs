@@ -1,4 +1,5 @@
 using System;
+using SimpleJSON;
 namespace API.User
 {
 	public class Rename : APIBase
@@ -27,13 +28,14 @@ namespace API.User
 		}
 
 		/// <summary>
-		/// The name sent in the request is applied locally, then persisted through UserUpdate.
+		/// The name sent in the request is applied locally, then the reply's balance, persisted through UserUpdate.
 		/// </summary>
 		protected override void OnAPICallback(string apiResult)
 		{
 			// 更新する.
 			Game.RuntimeData.user.name = this._name;
-			UserControl.UserUpdate (Game.RuntimeData.user);
+			JSONNode responseNode = JSON.Parse(apiResult);
+			UserControl.UpdateUserCurrency((CurrencyType)responseNode["currency"].AsInt, responseNode["current"].AsInt);
 			onSuccess ();
 		}
 
