@@ -17,7 +17,7 @@ public static class Program
 		BootScene.Start(server, data);
 		Console.WriteLine(Host.ScreenText());
 		string line;
-		while ((line = Console.ReadLine()) != null)
+		while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
 		{
 			line = line.Trim();
 			if (line.Length == 0 || line.StartsWith("#")) continue;

@@ -8,7 +8,7 @@ using Newtonsoft.Json.Linq;
 namespace GameServer
 {
 	/// <summary>
-	/// Enum numbers as the client declares them (src/CommonEnum.cs, /work/notes/enums-values.md).
+	/// Enum numbers as the client declares them (src/CommonEnum.cs).
 	/// </summary>
 	public static class E
 	{

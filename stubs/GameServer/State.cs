@@ -226,9 +226,10 @@ namespace GameServer
 			get { return (Speed + Stamina) / 4f + (Start + Turn + Gut + Boost) / 8f; }
 		}
 
+		/// <summary>Added in float, section by section, as the client's RaceRecord.totalTime adds them.</summary>
 		public float Total
 		{
-			get { return Sections.Sum(); }
+			get { return Sections[0] + Sections[1] + Sections[2] + Sections[3]; }
 		}
 
 		public JObject AttendJson()

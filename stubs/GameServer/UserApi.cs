@@ -133,7 +133,7 @@ namespace GameServer
 					["luckydrawURL"] = self + "/img/luckydraw.png",
 					["ldActionURL"] = self + "/page/luckydraw",
 					["eventURL"] = new JArray(self + "/img/event1.png", self + "/img/event2.png"),
-					["eActionURL"] = new JArray(self + "/page/event1", self + "/page/event2"),
+					["eActionURL"] = new JArray(self + "/page/event1?", self + "/page/event2?"),
 					["shopURL"] = self + "/img/shop.png",
 					["sActionURL"] = self + "/page/shop",
 				},

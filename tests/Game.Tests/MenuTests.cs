@@ -205,8 +205,7 @@ public class MenuTests : GameTest
 		Assert.Contains("nameLabel \"" + acc.owner + "\"", Screen);
 
 		Do("tap bannerList0/selfButton", "wait 1");
-		Assert.Contains("/page/event1", WebView().url);
-		Assert.Contains("uid=" + Game.RuntimeData.user.uid, WebView().url);
+		Assert.Contains("/page/event1?uid=" + Game.RuntimeData.user.uid, WebView().url);
 
 		Do("back");
 		Assert.Contains("titleLabel \"dialog.exitGame\"", Screen);

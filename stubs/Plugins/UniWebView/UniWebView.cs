@@ -1,4 +1,4 @@
-// Stand-in for the UniWebView plug-in (UniWebView): a web view that remembers its url, insets and whether it is shown; it shows nothing.
+// Stand-in for the UniWebView plug-in (UniWebView): a web view that remembers its url, insets and whether it is shown; it shows its url as a text.
 using UnityEngine;
 
 public class UniWebView : MonoBehaviour {
@@ -28,9 +28,11 @@ public class UniWebView : MonoBehaviour {
 		toolBarShow = true;
 	}
 
+	// A shown page is its address, as a text on the screen.
 	public void Load() {
 		if (autoShowWhenLoadComplete) {
 			shown = true;
+			gameObject.AddComponent<TextMesh>().text = url;
 		}
 	}
 }
