@@ -84,7 +84,7 @@ public class AchievementOption : UIComponent
         // Uses a 10-unit inset on both offsets.
         rectT.offsetMin = new Vector2(10, rectT.offsetMin.y);
         rectT.offsetMax = new Vector2(10, rectT.offsetMax.y);
-        background.dimensions = new Vector2(rectT.rect.x, rectT.rect.y);
+        background.dimensions = new Vector2(rectT.rect.width, rectT.rect.height);
     }
 
     public void Claim()
