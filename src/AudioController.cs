@@ -192,6 +192,8 @@ public class AudioController : MonoBehaviour
 		// requested for a different source.
 		if (AudioController.currentBGM_ID == id)
 		{
+			// A paused track resumes from where it stopped.
+			AudioController.instance.bgm_audioSources[bgmSourceID].UnPause();
 			return;
 		}
 		AudioController.instance._PlayBGM(bgmSourceID, id);
@@ -210,8 +212,11 @@ public class AudioController : MonoBehaviour
 			
 			if (this._cachedBGM_List.Count >= 3)
 			{
-				// The oldest BGM clip is unloaded from memory as well as dropped from the cache.
-				Resources.UnloadAsset(this._cachedBGM_List[0].clip);
+				// The oldest BGM clip is dropped from the cache, and unloaded from memory unless a source still holds it.
+				if (!this.IsClipOnSource(this._cachedBGM_List[0].clip))
+				{
+					Resources.UnloadAsset(this._cachedBGM_List[0].clip);
+				}
 				this._cachedBGM_List.RemoveAt(0);
 			}
 			this._cachedBGM_List.Add(cachedInfo);
@@ -233,6 +238,17 @@ public class AudioController : MonoBehaviour
 			this.bgm_audioSources[bgmSourceID].Play();
 			this.FadeIn(bgmSourceID, null);
 		}
+	}
+	private bool IsClipOnSource(AudioClip clip)
+	{
+		for (int i = 0; i < this.bgm_audioSources.Length; i++)
+		{
+			if (this.bgm_audioSources[i].clip == clip)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 	public static void StopBGM()
 	{
