@@ -275,12 +275,11 @@ public class Bet_View : View {
 				GameFlow.EnterGamePlay(raceData);
 				
 				if(horseData.skill.Length != newHorseData.skill.Length){
-					foreach(int oldSkill in horseData.skill){
-						// First throws when no element matches, so this lookup needs every old
-						// skill to still be present in the new skill array.
-						int find = newHorseData.skill.First(i=> i==oldSkill );
-						if(find != -1){
-							Game.RuntimeData.newHorseSkillID = find;
+					foreach(int newSkill in newHorseData.skill){
+						// The first skill in the new array that the old array lacks is taken as
+						// the newly gained skill.
+						if(!horseData.skill.Contains(newSkill)){
+							Game.RuntimeData.newHorseSkillID = newSkill;
 							break;
 						}
 					}
