@@ -496,7 +496,7 @@ public class Breed_View : View
             };
         femaleDropArea.OnDropIn += (button, action) =>
         {
-            if (button.scrollView == femaleScrollView || button.scrollView == maleScrollView2)
+            if (button.scrollView == femaleScrollView)
             {
                 HorseInfoCard card = button.GetComponent<HorseInfoCard>();
                 if (card != null)
