@@ -77,14 +77,13 @@ public class CoopEventDialog : EventDialogBase
 		int displayScore = data.currentScore;
 		string text = displayScore.ToString();
 		// Digits are written least significant first, so slot 0 holds the ones digit; for 1234,
-		// slot 0 gets "4" and slot 3 gets "1". A score with more digits than slots runs past the
-		// end of the list.
-		for (int i = 0; i < text.Length; i++)
+		// slot 0 gets "4" and slot 3 gets "1". Digits beyond the last slot are not shown.
+		for (int i = 0; i < text.Length && i < eventScoreList.Count; i++)
 			eventScoreList[i].Setup(text[text.Length - 1 - i].ToString());
 
-		// Layout follows the score's digit count, not the slot count: six or more digits use
-		// slot_6_5, which exists only when six slots were created.
-		if(text.Length < 6)
+		// Layout follows the slot count: the six-slot layout uses slot_6_5, which exists only
+		// when six slots were created.
+		if(!is_x100000)
 		{
 			eventScoreList[0].transform.SetLocalX(slot_5_0);
 			eventScoreList[1].transform.SetLocalX(slot_5_1);
