@@ -221,10 +221,10 @@ public class CourseCameraController : MonoBehaviour {
 		snipeID = Mathf.Clamp (snipeID, 0, snipeCameras.Length - 1);
 		currentSnipeCameraID = snipeID;
 
-		// Any index other than 0 enables the SnipeCamera2 group, which only turns on
-		// snipeCameras[1].
-		EnableCamera (snipeID == 0 ? CameraGroup.SnipeCamera : CameraGroup.SnipeCamera2);
+		// Only the snipe camera at the chosen index is turned on.
+		DisableAllCamera ();
 		Camera snipeCamera = snipeCameras [snipeID];
+		snipeCamera.enabled = true;
 		SwitchOffObserverCamera ();
 		horse.gameObject.name += "(Me)";
 		horse.SetSnipeCamera (snipeCamera);
