@@ -99,7 +99,7 @@ namespace Data
 
             //mark
             string markStr = (string)rootNode["hMark"];
-            string[] marks = markStr.Split(new char[] {'|'});
+            string[] marks = string.IsNullOrEmpty(markStr) ? new string[0] : markStr.Split(new char[] {'|'});
             for (int i = 0; i < marks.Length; i++)
             {
                 mark.Add( int.Parse( marks[i] ) );
