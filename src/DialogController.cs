@@ -130,6 +130,7 @@ public class DialogController : MonoBehaviour
 		// one is shown.
 		if (instance.talkExtraDialog != null)
 		{
+			instance.dialogList.Remove(instance.talkExtraDialog);
 			Destroy(instance.talkExtraDialog.gameObject);
 			instance.talkExtraDialog = null;
 		}
@@ -190,11 +191,13 @@ public class DialogController : MonoBehaviour
 			dialog.Close();
 		}
 
-		// Closing any talk dialog also closes the extra dialog, but this field keeps its reference
-		// and the entry stays in dialogList.
+		// Closing any talk dialog also closes the extra dialog, removes it from dialogList and
+		// clears this field.
 		if (talkExtraDialog != null)
 		{
+			dialogList.Remove(talkExtraDialog);
 			talkExtraDialog.Close();
+			talkExtraDialog = null;
 		}
 	}
 
