@@ -91,7 +91,7 @@ public class FormOption : UIComponent
     {
         rectT.offsetMin = new Vector2(0, rectT.offsetMin.y);
         rectT.offsetMax = new Vector2(0, rectT.offsetMax.y);
-        background.dimensions = new Vector2(rectT.rect.x, rectT.rect.y);
+        background.dimensions = new Vector2(rectT.rect.width, rectT.rect.height);
     }
     public void HideSelect()
     {
