@@ -63,6 +63,6 @@ public class FormOption_End : UIComponent
     {
         rectT.offsetMin = new Vector2(13, rectT.offsetMin.y);
         rectT.offsetMax = new Vector2(0, rectT.offsetMax.y);
-        background.dimensions = new Vector2(rectT.rect.x, rectT.rect.y);
+        background.dimensions = new Vector2(rectT.rect.width, rectT.rect.height);
     }
 }
