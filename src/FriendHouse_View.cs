@@ -31,6 +31,7 @@ public class FriendHouse_View : View
     public void SetupScrollView()
     {
         scrollView.Clear();
+        uiComList.Clear();
 
         foreach (var data in horseDataList)
         {
@@ -43,8 +44,8 @@ public class FriendHouse_View : View
             };
             // Status is hidden because these horses belong to a friend.
             horseCard.horseStatus.gameObject.SetActive(false);
-            // uiComList is never cleared here, so a second Setup call passes the old cards to the
-            // container along with the new ones.
+            // uiComList is cleared above, so a second Setup call passes only the new cards to the
+            // container.
             uiComList.Add(horseCard);
         }
 
