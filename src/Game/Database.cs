@@ -513,6 +513,11 @@ namespace Game
 			_childGalaryList.Clear ();
 			_breedGalaryList.Clear ();
 			_horseCardGalaryList.Clear ();
+			_g1GalaryList.Clear ();
+			_g2GalaryList.Clear ();
+			_g3GalaryList.Clear ();
+			_newGalaryList.Clear ();
+			_openGalaryList.Clear ();
 			_routeList.Clear ();
 			_achievementList.Clear ();
 			ownerExpTable.Clear ();
