@@ -194,9 +194,9 @@ public class GameFlow {
 		ZALLALOR_Common.GetItemData(newItem.itemType, newItem.ID, out name, out descript);
 		string talk = Translate.T("secretary.gift.other", "@name", name);	
 		
-		// The talk line names newItem, while the dialog setting still comes from
-		// RuntimeData.giftList, which this overload leaves untouched.
-		DialogController.ShowTalk_WithExtraDialog(new List<string>{talk}, DialogTemplete.GetGiftDialogSetting(RuntimeData.giftList));
+		// The talk line and the dialog setting both come from newItem; RuntimeData.giftList is
+		// left untouched by this overload.
+		DialogController.ShowTalk_WithExtraDialog(new List<string>{talk}, DialogTemplete.GetGiftDialogSetting(new List<NewItemData>{newItem}));
 	}
 	
 	public static void RestartGame()
