@@ -30,11 +30,11 @@ public class GameLogic {
 	
 	/// <summary>
 	/// Any part of an hour is charged as a full hour: 3601 seconds costs 2 * speedUpChildCost.
-	/// ts.Hours drops whole days, so 25 hours is charged as 1.
+	/// Whole days count as hours too, so 25 hours is charged as 25.
 	/// </summary>
 	public static int GoHouseCost(int sec){
 		TimeSpan ts = TimeSpan.FromSeconds(sec);
-		int hour = ts.Hours;
+		int hour = (int)ts.TotalHours;
 		if(ts.Minutes > 0 || ts.Seconds > 0)
 			hour++;
 		hour = hour * Game.Config.speedUpChildCost;
@@ -71,7 +71,12 @@ public class GameLogic {
 			}
 		}
 		
-		// exp at or above the last threshold matches nothing and returns level 0 with percent 0.
+		// exp at or above the last threshold gives the top level, equal to the table length.
+		if(Game.Database.instance.ownerExpTable.Count > 0 && exp >= Game.Database.instance.ownerExpTable[Game.Database.instance.ownerExpTable.Count - 1]){
+			retVal = Game.Database.instance.ownerExpTable.Count;
+			remainPercent = 0;
+		}
+		
 		return retVal;
 	}
 	
@@ -101,7 +106,7 @@ public class GameLogic {
 			}
 		}
 		
-		// Unlike the owner level, reaching the last threshold gives the top level, equal to the
+		// As with the owner level, reaching the last threshold gives the top level, equal to the
 		// table length. An empty table throws here.
 		if(exp >= Game.Database.instance.jockeyExpTable[Game.Database.instance.jockeyExpTable.Count - 1]){
 			retVal = Game.Database.instance.jockeyExpTable.Count;

@@ -269,6 +269,23 @@ public class HorseTests : GameTest
 	}
 
 	[Fact]
+	public void J11_SpeedUpChargesEveryHourLeft_ADayAndMoreCostsMoreThanASmallBalance()
+	{
+		Enter();
+		Horse foal = ServerHorse("Dusk");
+		foal.EndTime = (int)Common.timestamp + 30 * 3600; // 30 started hours: 150 gold (30 if the whole day were dropped)
+		user.Currency[E.CurGold] = 100;
+		Start();
+		Do("tap startButton", "wait 3", "tap Daily_ViewPrefab/closeButton", "wait 2", "tap Announcement_ViewPrefab/closeButton", "wait 1");
+		Do("tap farmButton", "wait 2", "tap " + Pick("Dusk"), "wait 1", "tap houseButton", "wait 1");
+		Sees("titleLabel \"dialog.insufficient\"");
+		Do("tap Dialog/root/button0", "wait 1");
+		Assert.Equal(E.Child, foal.Type);
+		Assert.Equal(100, user.Currency[E.CurGold]);
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void J11_GrowAFoalWhoseTimeIsUp_ForFree()
 	{
 		Enter();

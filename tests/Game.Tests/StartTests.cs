@@ -144,11 +144,14 @@ public class StartTests : GameTest
 		Do("tap settingButton", "wait 2");
 		Assert.DoesNotContain("Shop_ViewPrefab", Screen);
 		Assert.Contains("titleLabel \"dialog.dailyUpdate\"", Screen);
+		// Meanwhile the owner reached the last threshold of the exp table: the top level, the table's length.
+		u.Exp = Game.Database.instance.ownerExpTable.Last();
 		Do("tap Dialog/root/button0", "wait 3");
 		Assert.Contains("text \"ui.landing.start\"", Screen);
 		Assert.DoesNotContain("MainMenu_", Screen);
 		Do("tap startButton", "wait 3");
 		Assert.Contains("nameLabel \"" + acc.owner + "\"", Screen);
+		Assert.Contains("lvLabel \"Lv" + Game.Database.instance.ownerExpTable.Count + "\"", Screen);
 		AssertNoErrors();
 	}
 }
