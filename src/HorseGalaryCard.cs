@@ -64,7 +64,7 @@ public class HorseGalaryCard : UIComponent
             horseNameBGSprite.SetSprite(femaleNameBG);
         }
 
-        // fur.Setup maps zero or negative colors to 1, but the lookup below uses data.color as is.
+        // fur.Setup maps zero or negative colors to 1; the lookup below does the same.
         fur.Setup(data.color);
 
         if (isRace)
@@ -76,8 +76,8 @@ public class HorseGalaryCard : UIComponent
             breedType.Setup(false, (Sex)data.sex);
         }
 
-        // Reads the coat entry directly, so a color missing from furDict throws here.
-        horseSprite.SetSprite(horseIconCollection, Game.Database.furDict[data.color].horseIconSpriteName);
+        // Zero or negative colors read coat 1, matching fur.Setup.
+        horseSprite.SetSprite(horseIconCollection, Game.Database.furDict[data.color > 0 ? data.color : 1].horseIconSpriteName);
         horseRank.Setup((Rank)data.rank);
 
         if(!data.isOwned)
