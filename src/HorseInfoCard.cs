@@ -154,6 +154,7 @@ public class HorseInfoCard : UIComponent
         // follow the same isBreed flag.
         horseRoot.gameObject.SetActive(!isBreed);
         breedRoot.gameObject.SetActive(isBreed);
+        Game.GameBase.instance.onITweenValueUpdate -= UpdateHorseCardAlpha;
         if (!isBreed)
         {
             _SetupRace(isCard, data.GetRank(HorseStatus.overall), (TrackType)data.track, (RunType)data.runType, (DistanceType)data.distance, data.overallRatio);
