@@ -657,6 +657,7 @@ public class HorseInfo_View : View
 	/// </summary>
 	void KillEff(UIComponent eff)
 	{
+		effs.Remove(eff);
 		iTween.Stop(eff.gameObject);
 		eff.ScaleFromTo(eff.transform.localScale.x, 0, () => 
 			{
