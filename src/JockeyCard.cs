@@ -80,6 +80,7 @@ public class JockeyCard : UIComponent
     {
         baseData = in_data;
         isGuest = false;
+        showGuestCost = false;
         _Setup();
         Blacken(false);
     }
@@ -94,7 +95,7 @@ public class JockeyCard : UIComponent
         guestRoot.gameObject.SetActive(isGuest);
 
         // guestData is read here even for host data, so the showGuestCost flag must short-circuit
-        // before the cast. Host setup leaves that flag unchanged.
+        // before the cast. Host setup clears that flag.
         guestCostRoot.gameObject.SetActive(showGuestCost && guestData.cost > 0);
         
         if (! isGuest)
