@@ -77,6 +77,8 @@ public class JockeyInfo_View : View
     List<UIComponent> itemUIComList = new List<UIComponent>();
 
     private bool canEdit = false;
+    private bool skillDescHandlersAdded = false;
+    private bool dropHandlersAdded = false;
 
     Parameter param;
     public ConsumableItemData gear1Data
@@ -161,9 +163,11 @@ public class JockeyInfo_View : View
 		
 		// The two gear cards must exist before gear1Data or gear2Data is assigned below, because
 		// both setters call into these cards.
+		if (gear1 != null) UnityEngine.Object.Destroy(gear1.gameObject);
 		gear1 = ZALLALOR_ResourcesController.Create<ItemCard>(PrefabID.ItemCard, gear1Root);
         gear1.ScaleTransformTo(0.7f);
         gear1.SetupOnHoldDetail(Direction.Right);
+        if (gear2 != null) UnityEngine.Object.Destroy(gear2.gameObject);
         gear2 = ZALLALOR_ResourcesController.Create<ItemCard>(PrefabID.ItemCard, gear2Root);
         gear2.ScaleTransformTo(0.7f);
         gear2.SetupOnHoldDetail(Direction.Right);
@@ -204,33 +208,38 @@ public class JockeyInfo_View : View
             gear2Data = null;
         }
 
+        if (hex != null) UnityEngine.Object.Destroy(hex.gameObject);
         hex = ZALLALOR_ResourcesController.Create<JockeyHex>(PrefabID.JockeyHex, hexRoot);
         hex.Setup(data);
 
         // A tap opens the full skill list in a dialog. A hold shows it in a floating popup, which
         // closes when the finger lifts.
-        skillDescButton.OnTap += () =>
+        if (!skillDescHandlersAdded)
         {
-            AudioController.PlaySFX(SFX_ID.UI_Click);
-            DialogSetting descDialogSetting = new DialogSetting();
-            descDialogSetting.title = Translate.T("keyword.jockeySkill");
-            descDialogSetting.scrollText = jockeySkillDescription;
-            descDialogSetting.AddButton(Translate.T("keyword.ok"), () =>
+            skillDescHandlersAdded = true;
+            skillDescButton.OnTap += () =>
             {
-                DialogController.Close();
-            });
-            descDialogSetting.haveCloseButton = true;
-            DialogController.Show(descDialogSetting);
-        };
-        skillDescButton.OnHold += () =>
-        {
-            AudioController.PlaySFX(SFX_ID.UI_Click);
-            DetailPopup.GetInstance().Setup(skillDescButton.transform, Direction.Left, jockeySkillDescription);
-        };
-        skillDescButton.OnFingerUp += (v3) =>
-        {
-            DetailPopup.GetInstance().Dismiss();
-        };
+                AudioController.PlaySFX(SFX_ID.UI_Click);
+                DialogSetting descDialogSetting = new DialogSetting();
+                descDialogSetting.title = Translate.T("keyword.jockeySkill");
+                descDialogSetting.scrollText = jockeySkillDescription;
+                descDialogSetting.AddButton(Translate.T("keyword.ok"), () =>
+                {
+                    DialogController.Close();
+                });
+                descDialogSetting.haveCloseButton = true;
+                DialogController.Show(descDialogSetting);
+            };
+            skillDescButton.OnHold += () =>
+            {
+                AudioController.PlaySFX(SFX_ID.UI_Click);
+                DetailPopup.GetInstance().Setup(skillDescButton.transform, Direction.Left, jockeySkillDescription);
+            };
+            skillDescButton.OnFingerUp += (v3) =>
+            {
+                DetailPopup.GetInstance().Dismiss();
+            };
+        }
 
         // Skill IDs run from 1 to 12 and map in order to skill1 through skill12. IDs outside that
         // range show no tab.
@@ -278,9 +287,13 @@ public class JockeyInfo_View : View
         }
         if (canEdit)
         {
-            SetupGearDrop();
+            if (!dropHandlersAdded)
+            {
+                dropHandlersAdded = true;
+                SetupGearDrop();
+                SetupItemDrop();
+            }
             SetupGearScrollView();
-            SetupItemDrop();
             SetupItemScrollView();
         }
 
@@ -507,12 +520,11 @@ public class JockeyInfo_View : View
     {
         gearScrollView.Clear();
         gearUIComList.Clear();
-        // Lists only gears not worn by any jockey. They are sorted by subType * 10 + ID, so copies
-        // of the same gear sit next to each other and gears are grouped by subType. For example,
-        // subType 2 with ID 3 sorts as 23.
+        // Lists only gears not worn by any jockey. They are sorted by subType, then by ID, so copies
+        // of the same gear sit next to each other and gears are grouped by subType.
         var itemList = Game.RuntimeData.userGearDict.Values
                     .Where(gear => Game.RuntimeData.userGearUsedDict.ContainsKey(gear.worldID) == false)
-                    .OrderBy(gear => gear.subType * 10 + gear.ID).ToList();
+                    .OrderBy(gear => gear.subType).ThenBy(gear => gear.ID).ToList();
 
         if (itemList.Count != 0)
         {
