@@ -77,8 +77,7 @@ public class MainMenu_UserInfo_View : View
 	private bool isShowName = true;
 
 	/// <summary>
-	/// Reads Game.RuntimeData.user; the AP branch is skipped when it is null, but the metal line
-	/// further down reads it regardless.
+	/// Reads Game.RuntimeData.user; the AP branch and the metal are skipped when it is null.
 	/// </summary>
 	public override void Setup(object obj = null)
 	{
@@ -118,7 +117,7 @@ public class MainMenu_UserInfo_View : View
 			AudioController.PlaySFX(SFX_ID.UI_Click, null);
 			ViewController.ShowPopupView(ViewIdentifier.UserInfo_View, null);
 		};
-		this.metal.gameObject.SetActive(this.user.lastSeason != 0);
+		this.metal.gameObject.SetActive(this.user != null && this.user.lastSeason != 0);
 		// Subscribes UpdateUser to UserControl.UserUpdate so any later user change refreshes this
 		// header.
 		UserControl.UserUpdate = (Action<Data.User>)Delegate.Combine(UserControl.UserUpdate, new Action<Data.User>(this.UpdateUser));
