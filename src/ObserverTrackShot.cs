@@ -30,14 +30,14 @@ public class ObserverTrackShot : MonoBehaviour {
 
 		if (CourseCameraController.instance.isTestForceCameraGroup) return;
 
-		// isMoving blocks re-entry while the shot runs; any horse head entering starts it, not
-		// only the player's.
+		// isMoving blocks re-entry while the shot runs; only the player's horse head entering
+		// starts it.
 		if(isMoving) return;
 
 		HorseHeadCollider hhc = other.GetComponent<HorseHeadCollider>();
 
 		if (hhc != null) {
-			if (hhc.control.horseAI.totalTimeCount != 0 && !Course.instance.ended) {
+			if (hhc.control.horseAI == Course.instance.myHorse && hhc.control.horseAI.totalTimeCount != 0 && !Course.instance.ended) {
 				//Set Up Camera
 				CourseCameraController.instance.SetupEventCamera(CameraGroup.TrackShotEvent, null,null);
 
@@ -72,7 +72,7 @@ public class ObserverTrackShot : MonoBehaviour {
 
 		HorseHeadCollider hhc = other.GetComponent<HorseHeadCollider>();
 
-		if (hhc != null) {
+		if (hhc != null && hhc.control.horseAI == Course.instance.myHorse) {
 
 			if (isMoving) {
 				// The camera is re-parented to the course so it stops following the horse.
