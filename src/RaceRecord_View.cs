@@ -225,8 +225,11 @@ public class RaceRecord_View : View
 	public void ReadyForNext()
 	{
 		screenButton.Activate();
-		// Show must have run first, because onWalkInFinish is called without a null check.
-		onWalkInFinish();
+		// onWalkInFinish is null when Show was called without a completion callback.
+		if(onWalkInFinish != null)
+		{
+			onWalkInFinish();
+		}
 	}
 
 	public override void Show(System.Action onComplete = null)
