@@ -369,12 +369,8 @@ public class Race_View : View
 			};
 			joe.button.OnHold += () =>
 			{
-				ViewController.ShowPopupView( ViewIdentifier.JockeyInfo_Host_View, 
-				                             new JockeyInfo_View.Parameter()
-				                             {
-					canEdit = false,
-					jockeyData = (Data.HostJockeyData)joeBaseData
-				} );
+				ViewController.ShowPopupView(ViewIdentifier.JockeyInfo_Guest_View, 
+				                             (Data.GuestJockeyData)joeBaseData);
 			};
 			
 			allJockeyList.Add( joe );
@@ -389,12 +385,8 @@ public class Race_View : View
 			};
 			sam.button.OnHold += () =>
 			{
-				ViewController.ShowPopupView( ViewIdentifier.JockeyInfo_Host_View, 
-				                             new JockeyInfo_View.Parameter()
-				                             {
-					canEdit = false,
-					jockeyData = (Data.HostJockeyData)samBaseData
-				} );
+				ViewController.ShowPopupView(ViewIdentifier.JockeyInfo_Guest_View, 
+				                             (Data.GuestJockeyData)samBaseData);
 			};
 			
 			allJockeyList.Add( sam );
