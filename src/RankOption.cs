@@ -274,12 +274,13 @@ public class RankOption: UIComponent, IUIPoolUnit
     }
 
     /// <summary>
-    /// Creates a new user icon under userIconRoot each call and keeps only the latest one in
-    /// userIcon.
+    /// Creates the user icon under userIconRoot on the first call and reuses it in userIcon after
+    /// that.
     /// </summary>
     void SetupUser()
     {
-        userIcon = ZALLALOR_ResourcesController.Create<UserIcon>(PrefabID.UserIcon, userIconRoot);
+        if (userIcon == null)
+            userIcon = ZALLALOR_ResourcesController.Create<UserIcon>(PrefabID.UserIcon, userIconRoot);
         userIcon.Setup(2);
         userIcon.ScaleTransformTo( new Vector2(0.8f, 0.8f));
         TextControl.SetText(userNameLabel, "???");
