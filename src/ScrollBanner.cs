@@ -60,6 +60,7 @@ public class ScrollBanner: UIComponent
         width   = bannerList[0].width;
         height  = bannerList[0].height;
         adhocList = in_adhocList;
+        currentIndex = _currentIndex;
         urlSuffix = suffix;
 
         if (adhocList.Count > 1)
