@@ -693,6 +693,10 @@ public class ScrollView : UIComponent
                         {
                             tmp += _containList[i].width + space;
                         }
+                        else
+                        {
+                            break;
+                        }
                     }
                 }
                 targetBouncingPosition = new Vector2(-tmp, 0);
@@ -707,6 +711,10 @@ public class ScrollView : UIComponent
                         if (Mathf.Abs(container_T.localPosition.y) >= (tmp + _containList[i].height + space) && i != _containList.Count - 1)
                         {
                             tmp += _containList[i].height + space;
+                        }
+                        else
+                        {
+                            break;
                         }
                     }
                 }
