@@ -68,7 +68,7 @@ public class SliderPopup_View : View
 		TextControl.SetText(usedLabel, "" + currentValue);
 
 		if(isInt)
-			slider.midStep = (int)max - 2;
+			slider.midStep = (int)(max - min) - 1;
 		else
 			slider.midStep = 49;
 
