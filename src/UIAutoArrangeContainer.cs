@@ -192,7 +192,7 @@ public class UIAutoArrangeContainer : UIComponent
                 {
                     foreach (UIComponent uiCom in childList)
                     {
-                        uiCom.transform.SetLocalY(maxX/2.0f);
+                        uiCom.transform.SetLocalY(-maxY/2.0f);
                     }
                 }
             }
