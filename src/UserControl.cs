@@ -334,8 +334,8 @@ public class UserControl : MonoBehaviour
 		if(count == 0)
 		{
 			user.horseCardDict.Remove(id);
-			// Only the first matching card is removed from the expanded list even though several
-			// copies may exist.
+			// Every matching card is removed from the expanded list, since several copies may
+			// exist.
 			int index = -1;
 
 			for(int i = 0; i < RuntimeData.horseCardList.Count; i++)
@@ -348,7 +348,7 @@ public class UserControl : MonoBehaviour
 			}
 
 			if(index != -1){
-				RuntimeData.horseCardList.RemoveAt(index);
+				RuntimeData.horseCardList.RemoveAll(c => c.ID == id);
 			}
 
 		}
