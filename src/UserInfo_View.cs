@@ -279,8 +279,7 @@ public class UserInfo_View : View
 		for (int i = 0; i < dataList.Count; i++)
 		{
 			// A trophy is marked owned when the viewed user's raceGalary holds its raceID.
-			if (user.raceGalary.Contains(dataList[i].raceID))
-				dataList[i].isOwned = true;
+			dataList[i].isOwned = user.raceGalary.Contains(dataList[i].raceID);
 
 			var trophy = ZALLALOR_ResourcesController.Create<TrophyOption>(PrefabID.TrophyOption);
 			trophy.Setup(dataList[i]);
