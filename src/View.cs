@@ -23,7 +23,7 @@ public class View : UIComponent
 
 	public virtual void Show(Action onComplete = null)
 	{
-		WalkInFromLeft(null);
+		WalkInFromLeft(onComplete);
 	}
 
 	public virtual void AfterShow(){}
