@@ -306,20 +306,20 @@ public class ViewController : MonoBehaviour
     }
 
     /// <summary>
-    /// Closes the first popup with this id. The index is captured before Dismiss starts; if
-    /// popupViews changes during the animation, the callback acts on whatever entry is then at that
-    /// index.
+    /// Closes the first popup with this id. The popup is captured before Dismiss starts, so the
+    /// callback acts on that popup even if popupViews changes during the animation.
     /// </summary>
     public void _ClosePopupView(ViewIdentifier viewId)
     {
         int index = popupViews.FindIndex(v => v.viewIdentifier == viewId);
         if (index != -1)
         {
-            popupViews[index].Dismiss(() =>
+            View target = popupViews[index];
+            target.Dismiss(() =>
             {
-                popupViews[index].AfterDismiss();
-                GameObject.Destroy(popupViews[index].gameObject);
-                popupViews.RemoveAt(index);
+                target.AfterDismiss();
+                GameObject.Destroy(target.gameObject);
+                popupViews.Remove(target);
             });
         }
     }
