@@ -56,9 +56,9 @@ public class Waypoint : MonoBehaviour {
 			wp.transform.parent = parentTo;
 		}
 
-        // Random sideways offset within ±range/2 of the source point. It is applied to local pos,
+        // Random sideways offset within ±range/2 of the source point. It is applied in world space,
         // using the source's world right vector.
-        wp.pos = in_wp.pos + UnityEngine.Random.Range(-in_wp.range / 2.0f, in_wp.range / 2.0f) * in_wp.transform.right;
+        wp.globalPos = in_wp.globalPos + UnityEngine.Random.Range(-in_wp.range / 2.0f, in_wp.range / 2.0f) * in_wp.transform.right;
         wp.rotation = in_wp.rotation;
 		wp.scale = in_wp.scale;
 		wp.range = in_wp.range;
