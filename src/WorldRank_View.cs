@@ -73,11 +73,12 @@ public class WorldRank_View : View
 	public void SetupRaceTabScroll(int tabID)
 	{
 		raceTabScrollView.Clear();
+		raceTabList.Clear();
 
 		for(int i =0; i< 5; i++)
 		{
-			// The tab lists are never cleared here, only the scroll views, so each rebuild adds
-			// five more entries to the list handed to the container.
+			// The tab list is emptied along with the scroll view, so each rebuild hands the
+			// container only the five new entries.
 			Rank_Race_TabOption option = ZALLALOR_ResourcesController.Create<Rank_Race_TabOption>(PrefabID.Rank_Race_TabOption);
 			option.Setup(new Data.RaceData { name = "Race " + i, track = 1, raceCourse = 1, distance = 1200 });
 			option.UIID = i;
@@ -100,6 +101,7 @@ public class WorldRank_View : View
 	public void SetupPrizeTabScroll()
 	{
 		prizeTabScrollView.Clear();
+		prizeTabList.Clear();
 
 		for(int i =0; i< 5; i++)
 		{
@@ -124,6 +126,7 @@ public class WorldRank_View : View
 	public void SetupMasterTabScroll()
 	{
 		masterTabScrollView.Clear();
+		masterTabList.Clear();
 
 		for(int i=0; i< 5; i++)
 		{
@@ -161,6 +164,7 @@ public class WorldRank_View : View
 	public void SetupEventTabScroll()
 	{
 		eventTabScrollView.Clear();
+		eventTabList.Clear();
 
 		for(int i=0; i< 5; i++)
 		{
@@ -184,12 +188,13 @@ public class WorldRank_View : View
 
 	/// <summary>
 	/// Entry layout: one header row (flag true), three large top-place rows, then five regular
-	/// rows. The same entry-list build-up as in the tab setup applies to raceList. listID is not
+	/// rows. raceList is emptied along with the scroll view, as in the tab setup. listID is not
 	/// used.
 	/// </summary>
 	public void SetupRaceScroll(int listID)
 	{
 		raceScrollView.Clear();
+		raceList.Clear();
 		RankOption option = ZALLALOR_ResourcesController.Create<RankOption>(PrefabID.RankOption);
 		option.SetupRace(true);
 		raceList.Add(option);
@@ -220,6 +225,7 @@ public class WorldRank_View : View
 	public void SetupPrizeScroll(int listID)
 	{
 		prizeScrollView.Clear();
+		prizeList.Clear();
 		RankOption option = ZALLALOR_ResourcesController.Create<RankOption>(PrefabID.RankOption);
 		option.SetupPrize(true);
 		prizeList.Add(option);
@@ -251,6 +257,7 @@ public class WorldRank_View : View
 		bool isHorse = listID == 0 ? true : false;
 
 		masterScrollView.Clear();
+		masterList.Clear();
 		RankOption option = ZALLALOR_ResourcesController.Create<RankOption>(PrefabID.RankOption);
 		if(isHorse)
 			option.SetupGrandHorse(true);
@@ -297,6 +304,7 @@ public class WorldRank_View : View
 	public void SetupEventScroll(int listID)
 	{
 		eventScrollView.Clear();
+		eventList.Clear();
 		RankOption option = ZALLALOR_ResourcesController.Create<RankOption>(PrefabID.RankOption);
 		option.SetupEvent(true);
 		eventList.Add(option);
