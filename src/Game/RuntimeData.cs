@@ -133,10 +133,9 @@ namespace Game
 
         public static List<ConsumableItemData> AllGearListWithCount()
         {
-            // Sorting by subType*10+ID groups equal IDs together so they can be counted in one
-            // pass; the key assumes IDs chosen so that different subType/ID pairs do not collide
-            // (e.g. subType 1, ID 12 and subType 2, ID 2 both give 22).
-            List<ConsumableItemData> results = userGearDict.Values.OrderBy(gear => (gear.subType * 10 + gear.ID)).ToList();
+            // Sorting by subType, then ID, groups equal IDs together so they can be counted in one
+            // pass.
+            List<ConsumableItemData> results = userGearDict.Values.OrderBy(gear => gear.subType).ThenBy(gear => gear.ID).ToList();
             List<ConsumableItemData> resultList = new List<ConsumableItemData>();
             int id = -1;
             int count = 0;
