@@ -300,7 +300,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// As GameLogic.GetOwnerLV: the index of the first table entry above exp, at least 1.
+		/// As GameLogic.GetOwnerLV: the index of the first table entry above exp, at least 1; the table length at or above the last.
 		/// </summary>
 		public static int LevelOf(List<int> table, int exp)
 		{
@@ -311,7 +311,7 @@ namespace GameServer
 					return Math.Max(1, i);
 				}
 			}
-			return 0;
+			return table.Count;
 		}
 
 		private static IEnumerable<JObject> Rows(JObject root, string key)

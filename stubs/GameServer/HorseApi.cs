@@ -396,12 +396,12 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// As GameLogic.GoHouseCost: hours of the remaining time (whole days dropped) plus one for a started hour.
+		/// As GameLogic.GoHouseCost: whole hours of the remaining time plus one for a started hour.
 		/// </summary>
 		public static int GoHouseCost(int sec)
 		{
 			TimeSpan ts = TimeSpan.FromSeconds(sec);
-			int hour = ts.Hours;
+			int hour = (int)ts.TotalHours;
 			if (ts.Minutes > 0 || ts.Seconds > 0)
 			{
 				hour++;
