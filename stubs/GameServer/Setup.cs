@@ -51,7 +51,7 @@ namespace GameServer
 
 		/// <summary>
 		/// A registered user: currencies, a starting stable (race horses ready to train, to feed and to race, breed horses of
-		/// both sexes, two foals), a jockey with gear, foods and items of each kind the jobs use, mail, a friend, a friend
+		/// both sexes, two foals), a jockey with gear, foods and items of each kind the game's screens use, mail, a friend, a friend
 		/// request and a message.
 		/// </summary>
 		public static UserState NewUser(Call call, string name)

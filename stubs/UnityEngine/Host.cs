@@ -44,9 +44,9 @@ namespace UnityEngine {
 		public static int PlaceholderDepth = 4;
 		// How many placeholder elements fill an empty serialized list or array of objects (a prefab's art holds the real count).
 		public static int PlaceholderListLength = 8;
-		// Element counts the art sets for one list, by "<prefab>/<child path>.<field>" (the start names those a job needs).
+		// Element counts the art sets for one list, by "<prefab>/<child path>.<field>" (play/BootScene.cs names those the code needs).
 		public static Dictionary<string, int> PlaceholderListLengths = new Dictionary<string, int>();
-		// Local rotations (Euler angles) the art sets for one placeholder part, by "<prefab>/<child path>" (the start names those a job needs).
+		// Local rotations (Euler angles) the art sets for one placeholder part, by "<prefab>/<child path>" (play/BootScene.cs names those the code needs).
 		public static Dictionary<string, Vector3> PlaceholderRotations = new Dictionary<string, Vector3>();
 		// The part a placeholder part sits under in the art, by "<prefab>/<child path>" → the name of a sibling part made before it.
 		public static Dictionary<string, string> PlaceholderParents = new Dictionary<string, string>();

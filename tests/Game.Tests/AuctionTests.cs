@@ -17,7 +17,7 @@ public class AuctionTests : GameTest
 	GameServer.UserState ServerUser { get { return Server.State.UserByID(Game.RuntimeData.user.userID); } }
 
 	[Fact]
-	public void J32_BidOnAFoalPaysItsPriceAndTheFoalComesHome()
+	public void BidOnAFoalPaysItsPriceAndTheFoalComesHome()
 	{
 		OpenAuction();
 		Assert.Contains("auctionScrollView_Child", Screen);

@@ -1,7 +1,7 @@
 using GameServer;
 using Xunit;
 
-/// <summary>J22 upgrade the stable and farms, J23 extend them (MainMenu_CenterPanel_View), J9 upgrade a training facility.</summary>
+/// <summary>Upgrade the stable and farms, extend them (MainMenu_CenterPanel_View), upgrade a training facility.</summary>
 public class BuildingTests : GameTest
 {
 	UserState ServerUser { get { return Server.State.UserByID(Game.RuntimeData.user.userID); } }
@@ -21,7 +21,7 @@ public class BuildingTests : GameTest
 		}
 	}
 
-	/// <summary>A new program run with the stored account (J3), after the test changed the user on the server.</summary>
+	/// <summary>A new program run with the stored account, after the test changed the user on the server.</summary>
 	void Restart()
 	{
 		Start();
@@ -30,7 +30,7 @@ public class BuildingTests : GameTest
 	}
 
 	[Fact]
-	public void J22_UpgradeStableBreedFarmAndFoalFarm()
+	public void UpgradeStableBreedFarmAndFoalFarm()
 	{
 		ToMainMenu();
 		Do("tap horseLevelupButton");
@@ -62,7 +62,7 @@ public class BuildingTests : GameTest
 	}
 
 	[Fact]
-	public void J22_OwnerBelowTheRequiredLevelOrABuildingAtLevelFiveIsToldSoAndNothingIsSent()
+	public void OwnerBelowTheRequiredLevelOrABuildingAtLevelFiveIsToldSoAndNothingIsSent()
 	{
 		ToMainMenu();
 		UserState u = ServerUser;
@@ -91,7 +91,7 @@ public class BuildingTests : GameTest
 	}
 
 	[Fact]
-	public void J23_ExtendStableBreedFarmAndFoalFarm()
+	public void ExtendStableBreedFarmAndFoalFarm()
 	{
 		ToMainMenu();
 		Do("tap houseScrollView/arrangeContainer/HorseInfoCard_Add");
@@ -118,7 +118,7 @@ public class BuildingTests : GameTest
 	}
 
 	[Fact]
-	public void J23_NotEnoughGoldShowsTheInsufficientDialogAndSendsNothing()
+	public void NotEnoughGoldShowsTheInsufficientDialogAndSendsNothing()
 	{
 		ToMainMenu();
 		UserState u = ServerUser;
@@ -139,7 +139,7 @@ public class BuildingTests : GameTest
 	}
 
 	[Fact]
-	public void J9_UpgradeTrainingFacility()
+	public void UpgradeTrainingFacility()
 	{
 		ToMainMenu();
 		Do("tap houseButton", "wait 2", "tap dirtButton", "wait 1");

@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// A job's test: the server stand-in on a free loopback port (one for the whole run), the boot scene built by play's
+/// A game test: the server stand-in on a free loopback port (one for the whole run), the boot scene built by play's
 /// builder, and the same touchscreen commands a player types.
 /// </summary>
 public abstract class GameTest : IDisposable
@@ -53,7 +53,7 @@ public abstract class GameTest : IDisposable
 		return ("Own" + n, "acc" + n + "x" + Environment.ProcessId % 1000, "pw" + n + "pw");
 	}
 
-	/// <summary>J1 as a player plays it: start, the tutorial talk, the register popup, confirm; ends on the main menu.</summary>
+	/// <summary>Registering as a player does it: start, the tutorial talk, the register popup, confirm; ends on the main menu.</summary>
 	protected (string owner, string account, string password) Register()
 	{
 		var acc = NewAccount();

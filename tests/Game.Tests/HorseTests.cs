@@ -5,7 +5,7 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J6-J15: the stable's jobs on the starting stable (Setup.cs): three race horses (to train, to feed, ready),
+/// <summary>The stable's screens on the starting stable (Setup.cs): three race horses (to train, to feed, ready),
 /// a sire and a dam, a grown named foal and a young unnamed one.</summary>
 public class HorseTests : GameTest
 {
@@ -88,7 +88,7 @@ public class HorseTests : GameTest
 	}
 
 	[Fact]
-	public void J6_FeedRaceHorse_UsesTheFoodAndRaisesItsStats()
+	public void FeedRaceHorse_UsesTheFoodAndRaisesItsStats()
 	{
 		Enter();
 		Horse h = ServerHorse("Dawn");
@@ -109,7 +109,7 @@ public class HorseTests : GameTest
 	}
 
 	[Fact]
-	public void J6_FeedIsRefusedForAFedOrUntrainedHorse_AndNothingIsSent()
+	public void FeedIsRefusedForAFedOrUntrainedHorse_AndNothingIsSent()
 	{
 		Enter();
 		Do("tap " + Pick("Gale"), "wait 1");
@@ -127,7 +127,7 @@ public class HorseTests : GameTest
 	}
 
 	[Fact]
-	public void J7_FeedBreedHorse_SliderPicksTheCountAndAFullBarRaisesTheLimit()
+	public void FeedBreedHorse_SliderPicksTheCountAndAFullBarRaisesTheLimit()
 	{
 		Enter();
 		Horse dam = ServerHorse("Lucky");
@@ -150,7 +150,7 @@ public class HorseTests : GameTest
 	}
 
 	[Fact]
-	public void J8_TrainRaisesTheFacilitysStatAndTakesOneAP()
+	public void TrainRaisesTheFacilitysStatAndTakesOneAP()
 	{
 		Enter();
 		Horse h = ServerHorse("Arrow");
@@ -170,7 +170,7 @@ public class HorseTests : GameTest
 	}
 
 	[Fact]
-	public void J8_TrainRefusesAFoalAndATrainedHorse()
+	public void TrainRefusesAFoalAndATrainedHorse()
 	{
 		Enter();
 		Do("tap houseButton", "wait 2");
@@ -185,7 +185,7 @@ public class HorseTests : GameTest
 	}
 
 	[Fact]
-	public void J10_BreedThenNameTheFoal_ItShowsInTheFarm()
+	public void BreedThenNameTheFoal_ItShowsInTheFarm()
 	{
 		Enter();
 		Do("tap farmButton", "wait 2", "tap Farm_Bottom_ViewPrefab/breedButton", "wait 2");
@@ -208,7 +208,7 @@ public class HorseTests : GameTest
 	}
 
 	[Fact]
-	public void J10_BreedAsksForBothParentsAndANonEmptyName()
+	public void BreedAsksForBothParentsAndANonEmptyName()
 	{
 		Enter();
 		Do("tap farmButton", "wait 2", "tap Farm_Bottom_ViewPrefab/breedButton", "wait 2");
@@ -220,7 +220,7 @@ public class HorseTests : GameTest
 		Sees("contentLabel \"ui.breed.pleaseNaming\"");
 		Sees("subtitleLabel \"keyword.horseChildkeyword.naming\"");
 		Assert.Equal("", user.Horses.Last().Name);
-		// J12: a random name from the data asset is accepted and names the foal.
+		// A random name from the data asset is accepted and names the foal.
 		Do("tap TalkDialog/button", "tap randomButton", "tap confirmNameButton", "wait 3");
 		Assert.Contains(user.Horses.Last().Name, Database.instance.randomNameList);
 		Sees("breedNameLabel \"" + user.Horses.Last().Name + "\"");
@@ -228,7 +228,7 @@ public class HorseTests : GameTest
 	}
 
 	[Fact]
-	public void J10_BreedIntoAFullFoalFarmShowsTheSpaceError()
+	public void BreedIntoAFullFoalFarmShowsTheSpaceError()
 	{
 		Enter();
 		user.ChildFarmCapacity = 2;
@@ -243,7 +243,7 @@ public class HorseTests : GameTest
 	}
 
 	[Fact]
-	public void J11_J12_SpeedUpAnUnnamedFoal_NamedFirstThenPaidInGold()
+	public void SpeedUpAnUnnamedFoal_NamedFirstThenPaidInGold()
 	{
 		Enter();
 		Horse foal = user.HorsesOfType(E.Child).First(h => !h.Renamed);
@@ -269,7 +269,7 @@ public class HorseTests : GameTest
 	}
 
 	[Fact]
-	public void J11_SpeedUpChargesEveryHourLeft_ADayAndMoreCostsMoreThanASmallBalance()
+	public void SpeedUpChargesEveryHourLeft_ADayAndMoreCostsMoreThanASmallBalance()
 	{
 		Enter();
 		Horse foal = ServerHorse("Dusk");
@@ -286,7 +286,7 @@ public class HorseTests : GameTest
 	}
 
 	[Fact]
-	public void J11_GrowAFoalWhoseTimeIsUp_ForFree()
+	public void GrowAFoalWhoseTimeIsUp_ForFree()
 	{
 		Enter();
 		Horse foal = ServerHorse("Dusk");
@@ -304,7 +304,7 @@ public class HorseTests : GameTest
 	}
 
 	[Fact]
-	public void J13_RetireMovesTheHorseToTheBreedFarm()
+	public void RetireMovesTheHorseToTheBreedFarm()
 	{
 		Enter();
 		Horse h = ServerHorse("Gale");
@@ -322,7 +322,7 @@ public class HorseTests : GameTest
 	}
 
 	[Fact]
-	public void J13_RetireIntoAFullBreedFarmIsRefused()
+	public void RetireIntoAFullBreedFarmIsRefused()
 	{
 		Enter();
 		user.FarmCapacity = 2;
@@ -335,7 +335,7 @@ public class HorseTests : GameTest
 	}
 
 	[Fact]
-	public void J14_SellAFoal_ItIsGoneAndThePriceIsPaid()
+	public void SellAFoal_ItIsGoneAndThePriceIsPaid()
 	{
 		Enter();
 		Horse foal = ServerHorse("Dusk");
@@ -354,7 +354,7 @@ public class HorseTests : GameTest
 	}
 
 	[Fact]
-	public void J15_EquipAnAccessory_AWornOneIsRefused_TapTheSlotToRemove()
+	public void EquipAnAccessory_AWornOneIsRefused_TapTheSlotToRemove()
 	{
 		Enter();
 		Horse h = ServerHorse("Gale");

@@ -2,7 +2,7 @@ using System.Linq;
 using GameServer;
 using Xunit;
 
-/// <summary>J16-J21 the jockey jobs (Jockey_View, JockeySlot, JockeyInfo_View) and J42 silks (JockeySilk_View), on the
+/// <summary>The jockey screens (Jockey_View, JockeySlot, JockeyInfo_View) and silks (JockeySilk_View), on the
 /// starting stable: one jockey "Hiro" (70/100 stamina, two skills, a Leather Whip worn, three gears spare), two slots.</summary>
 public class JockeyTests : GameTest
 {
@@ -56,7 +56,7 @@ public class JockeyTests : GameTest
 	}
 
 	[Fact]
-	public void J16_HireAJockeyAndNameIt_AnEmptyNameIsAskedAgain()
+	public void HireAJockeyAndNameIt_AnEmptyNameIsAskedAgain()
 	{
 		OpenJockeys();
 		int gold = user.Currency[E.CurGold];
@@ -85,7 +85,7 @@ public class JockeyTests : GameTest
 	}
 
 	[Fact]
-	public void J17_FireAJockey_TheSlotIsEmptyAndHisGearComesBack()
+	public void FireAJockey_TheSlotIsEmptyAndHisGearComesBack()
 	{
 		OpenHiro();
 		int id = Hiro.ID;
@@ -104,7 +104,7 @@ public class JockeyTests : GameTest
 	}
 
 	[Fact]
-	public void J18_ResetSkills_TheSkillsClearAndTheButtonGoes()
+	public void ResetSkills_TheSkillsClearAndTheButtonGoes()
 	{
 		OpenHiro();
 		int gold = user.Currency[E.CurGold];
@@ -122,7 +122,7 @@ public class JockeyTests : GameTest
 	}
 
 	[Fact]
-	public void J19_WearGearByDragAndRemoveItByTap()
+	public void WearGearByDragAndRemoveItByTap()
 	{
 		OpenHiro();
 		Do("drag " + Card(Info.gearScrollView, "Riding Goggles") + " gear2Button", "wait 1");
@@ -141,7 +141,7 @@ public class JockeyTests : GameTest
 	}
 
 	[Fact]
-	public void J19_GearOfAnIdTheJockeyWearsIsRefusedAndNothingIsSent()
+	public void GearOfAnIdTheJockeyWearsIsRefusedAndNothingIsSent()
 	{
 		user = Server.State.UserByAccount(Register().account);
 		// A second Leather Whip (as bought in the shop) while Hiro wears the first; the game starts again to load it.
@@ -159,7 +159,7 @@ public class JockeyTests : GameTest
 	}
 
 	[Fact]
-	public void J20_StaminaItemFillsTheBar_AtFullStaminaItIsRefused()
+	public void StaminaItemFillsTheBar_AtFullStaminaItIsRefused()
 	{
 		OpenHiro();
 		Do("drag " + Card(Info.itemScrollView, "Vitality Drink") + " ItemDropArea");
@@ -180,7 +180,7 @@ public class JockeyTests : GameTest
 	}
 
 	[Fact]
-	public void J21_ExtendTheSlots_OneMoreEmptySlotShows()
+	public void ExtendTheSlots_OneMoreEmptySlotShows()
 	{
 		OpenJockeys();
 		int gold = user.Currency[E.CurGold];
@@ -197,7 +197,7 @@ public class JockeyTests : GameTest
 	}
 
 	[Fact]
-	public void J42_BuyAPatternPickColoursAndCloseToChangeTheSilk()
+	public void BuyAPatternPickColoursAndCloseToChangeTheSilk()
 	{
 		OpenJockeys();
 		Do("tap Jockey_ViewPrefab/closeButton", "wait 1", "tap jSilkButton", "wait 2");

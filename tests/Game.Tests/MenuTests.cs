@@ -24,7 +24,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J46_J45_DailyBonusThenAnnouncementsWhoseRowOpensItsContent()
+	public void DailyBonusThenAnnouncementsWhoseRowOpensItsContent()
 	{
 		Register();
 		Assert.Contains("Daily_ViewPrefab", Screen);
@@ -49,7 +49,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J37_MailClaimARewardAndDeleteATextMailClearsTheBadge()
+	public void MailClaimARewardAndDeleteATextMailClearsTheBadge()
 	{
 		var acc = ReachMenu();
 		GameServer.UserState me = Me(acc.owner);
@@ -78,7 +78,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J38_AchievementTabsAndClaimAFinishedOne()
+	public void AchievementTabsAndClaimAFinishedOne()
 	{
 		var acc = ReachMenu();
 		GameServer.UserState me = Me(acc.owner);
@@ -105,7 +105,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J40_RenameTheOwnerAndAOneLetterNameIsRefused()
+	public void RenameTheOwnerAndAOneLetterNameIsRefused()
 	{
 		var acc = ReachMenu();
 		GameServer.UserState me = Me(acc.owner);
@@ -135,7 +135,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J41_ChangeIconChangesTheProfileAndHeaderIcons()
+	public void ChangeIconChangesTheProfileAndHeaderIcons()
 	{
 		var acc = ReachMenu();
 		Do("tap userIcon/button", "wait 2", "tap changeIconButton", "wait 1");
@@ -156,7 +156,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J39_SoundSettingsAreKeptAcrossARestartAndTheLegalPagesOpen()
+	public void SoundSettingsAreKeptAcrossARestartAndTheLegalPagesOpen()
 	{
 		ReachMenu();
 		Do("tap settingButton", "wait 1", "tap bgmPanel/tabList1", "tap sfxPanel/tabList1");
@@ -185,7 +185,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J43_WorldRankOpensTheWebViewOnTheConfigRankUrl()
+	public void WorldRankOpensTheWebViewOnTheConfigRankUrl()
 	{
 		ReachMenu();
 		Do("tap userIcon/button", "wait 2", "tap worldRankButton", "wait 1");
@@ -196,7 +196,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J49_HeaderNameIdToggleEventBannerAndTheBackButtonsExitDialog()
+	public void HeaderNameIdToggleEventBannerAndTheBackButtonsExitDialog()
 	{
 		var acc = ReachMenu();
 		Do("tap nameButton");
@@ -231,7 +231,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J47_NewUserWalksTheFarmTrainFeedAndRaceTutorial()
+	public void NewUserWalksTheFarmTrainFeedAndRaceTutorial()
 	{
 		var acc = NewAccount();
 		Server.State.TutorialStable = true;

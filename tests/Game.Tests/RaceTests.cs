@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J24-J27 and J44: a ready horse dropped on the race button, a race and a jockey, the bet, the race played from the
+/// A ready horse dropped on the race button, a race and a jockey, the bet, the race played from the
 /// server's section times on the placeholder course, the results and the records.
 /// </summary>
 public class RaceTests : GameTest
@@ -37,7 +37,7 @@ public class RaceTests : GameTest
 		}
 	}
 
-	/// <summary>J24: the ready horse onto the race button, the G1 race, the free guest jockey (the last card), confirm.</summary>
+	/// <summary>The ready horse onto the race button, the G1 race, the free guest jockey (the last card), confirm.</summary>
 	void EnterBetView()
 	{
 		Enter();
@@ -62,7 +62,7 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
-	public void J24_ReadyHorseDroppedOnRaceButtonGoesThroughRaceAndJockeyToBetView()
+	public void ReadyHorseDroppedOnRaceButtonGoesThroughRaceAndJockeyToBetView()
 	{
 		EnterBetView();
 		string bet = Part("Bet_ViewPrefab");
@@ -78,7 +78,7 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
-	public void J24_ConfirmWithoutRaceOrJockeyIsRefusedAndAnUntrainedHorseIsNotLetIn()
+	public void ConfirmWithoutRaceOrJockeyIsRefusedAndAnUntrainedHorseIsNotLetIn()
 	{
 		Enter();
 		Horse untrained = user.Horses.First(h => h.Type == E.Race && h.Status == E.CanTrain);
@@ -110,7 +110,7 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
-	public void J25_HorsesWithZeroStakeAreRefusedThenAStakeStartsTheRace()
+	public void HorsesWithZeroStakeAreRefusedThenAStakeStartsTheRace()
 	{
 		EnterBetView();
 		int tokens = user.Currency[E.CurToken];
@@ -133,7 +133,7 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
-	public void J26_TheRaceRunsOnTheServerTimesAndSkipFastForwardsThenSkips()
+	public void TheRaceRunsOnTheServerTimesAndSkipFastForwardsThenSkips()
 	{
 		EnterBetView();
 		Do("tap startButton", "wait 20");
@@ -152,7 +152,7 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
-	public void J27_WatchedToTheFinishResultsLeadBackToTheMainMenu()
+	public void WatchedToTheFinishResultsLeadBackToTheMainMenu()
 	{
 		EnterBetView();
 		user.Exp = 440; // 20 short of owner level 4: the race's exp brings the level-up popup
@@ -180,7 +180,7 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
-	public void J44_LastRaceTabAndHorseRecordTabShowTheRace()
+	public void LastRaceTabAndHorseRecordTabShowTheRace()
 	{
 		EnterBetView();
 		Do("tap startButton", "wait 20", "tap skipButton", "wait 2", "tap skipButton", "wait 5",

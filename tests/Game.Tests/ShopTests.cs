@@ -36,7 +36,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void J28_BuyingAShopItemTakesItsPriceAndAddsItToTheInventory()
+	public void BuyingAShopItemTakesItsPriceAndAddsItToTheInventory()
 	{
 		UserState u = Enter();
 		Do("tap shopButton", "wait 1", "tap Shop_ViewPrefab/tabPanel/tabList0");
@@ -63,7 +63,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void J28_J31_ACostAboveTheBalanceShowsInsufficientAndSendsNothing()
+	public void ACostAboveTheBalanceShowsInsufficientAndSendsNothing()
 	{
 		UserState u = Enter();
 		int accessories = u.Accessories.Values.Sum();
@@ -97,7 +97,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void J31_ElevenDrawsTurnTheHandleShowTheResultsAndFillTheInventory()
+	public void ElevenDrawsTurnTheHandleShowTheResultsAndFillTheInventory()
 	{
 		UserState u = Enter();
 		int gears = u.Gears.Count;
@@ -127,7 +127,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void J29_StorePurchaseStaysUnpaid()
+	public void StorePurchaseStaysUnpaid()
 	{
 		UserState u = Enter();
 		Do("tap shopButton", "wait 1", "tap Shop_ViewPrefab/tabPanel/tabList0");
@@ -150,7 +150,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void J48_InventoryUsesATrainToolAndSellsGearOnTheBin()
+	public void InventoryUsesATrainToolAndSellsGearOnTheBin()
 	{
 		UserState u = Enter();
 		Do("tap storeButton", "wait 1", "tap Store_ViewPrefab/tabPanel/tabList3");

@@ -65,7 +65,7 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
-	public void J33_SearchByUserIDAndApply_TheOtherPlayerSeesTheRequest()
+	public void SearchByUserIDAndApply_TheOtherPlayerSeesTheRequest()
 	{
 		string home = DataDir;
 		var other = NewPlayer(home);
@@ -102,7 +102,7 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
-	public void J34_RejectOneRequestAndAcceptTheOther()
+	public void RejectOneRequestAndAcceptTheOther()
 	{
 		string home = DataDir;
 		var me = Apply(home, out _);
@@ -146,7 +146,7 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
-	public void J35_FriendRowShowsHorsesAndProfileReadOnlyAndDeletes()
+	public void FriendRowShowsHorsesAndProfileReadOnlyAndDeletes()
 	{
 		Register();
 		CloseNotices();
@@ -181,7 +181,7 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
-	public void J36_SendFromAFriendRowReadAndDelete()
+	public void SendFromAFriendRowReadAndDelete()
 	{
 		Register();
 		CloseNotices();

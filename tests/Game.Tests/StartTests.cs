@@ -21,7 +21,7 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void J1_RegisterReachesMainMenuWithTheNewOwner()
+	public void RegisterReachesMainMenuWithTheNewOwner()
 	{
 		Assert.Contains("versionLabel \"v1.0.0\"", Screen);
 		var acc = Register();
@@ -32,7 +32,7 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void J1_ShortOwnerNameOrPasswordIsRefusedAndNothingSent()
+	public void ShortOwnerNameOrPasswordIsRefusedAndNothingSent()
 	{
 		int users = Server.State.Users.Count;
 		Do("tap startButton");
@@ -48,7 +48,7 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void J2_LoginWithAccountOnNewDeviceReachesMainMenu()
+	public void LoginWithAccountOnNewDeviceReachesMainMenu()
 	{
 		var acc = Register();
 		StartOnNewDevice();
@@ -59,7 +59,7 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void J2_WrongAccountOrShortNameOnLoginPanelStaysOnLanding()
+	public void WrongAccountOrShortNameOnLoginPanelStaysOnLanding()
 	{
 		var acc = Register();
 		StartOnNewDevice();
@@ -77,7 +77,7 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void J3_ContinueWithStoredAccountAfterRestart()
+	public void ContinueWithStoredAccountAfterRestart()
 	{
 		var acc = Register();
 		string session = Server.State.UserByAccount(acc.account).Session;
@@ -91,7 +91,7 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void J3_StoredAccountTheServerNoLongerKnowsIsClearedAndTheGameRestarts()
+	public void StoredAccountTheServerNoLongerKnowsIsClearedAndTheGameRestarts()
 	{
 		var acc = Register();
 		Server.State.Users.Remove(Server.State.UserByAccount(acc.account).UserID);
@@ -106,7 +106,7 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void J4_TakenAccountNameOnRegisterAsksToBindAnother()
+	public void TakenAccountNameOnRegisterAsksToBindAnother()
 	{
 		var first = Register();
 		StartOnNewDevice();
@@ -128,7 +128,7 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void J5_MainMenuBadgesHeaderButtonsAndRestart()
+	public void MainMenuBadgesHeaderButtonsAndRestart()
 	{
 		var acc = Register();
 		UserState u = Server.State.UserByAccount(acc.account);
