@@ -64,8 +64,8 @@ public class Achievement_View : View {
     {
       dataList = Game.RuntimeData.achievementDict.Values.Where (data =>  
       {
-        var normal = true;
-        return Game.RuntimeData.user.achievementStatus.ContainsKey(data.ID) && Game.RuntimeData.user.achievementStatus[data.ID] == normal;
+        var received = true;
+        return Game.RuntimeData.user.achievementStatus.ContainsKey(data.ID) && Game.RuntimeData.user.achievementStatus[data.ID] == received;
       }).ToList();      
     }
 

@@ -257,13 +257,13 @@ public class ShopItemOption : UIComponent
             }
             else
             {
-                Data.ConsumableItemData isetParts = (Data.ConsumableItemData)data;
+                Data.ConsumableItemData consumableData = (Data.ConsumableItemData)data;
                 ItemCard card = ZALLALOR_ResourcesController.Create<ItemCard>(PrefabID.ItemCard, null);
-                card.Setup(isetParts);
+                card.Setup(consumableData);
                 card.Setup_ItemCount(item.quantity);
                 // Accessories and entries with ID 0 get no press-and-hold detail, unlike food
                 // which always gets one.
-                if (isetParts.consumableType != ConsumableType.accessory && isetParts.ID != 0)
+                if (consumableData.consumableType != ConsumableType.accessory && consumableData.ID != 0)
                 {
                     card.SetupOnHoldDetail(Direction.Right);
                 }

@@ -544,8 +544,8 @@ public class Course : MonoBehaviour
 
                 if (i == 0 || coefDist == 0)
                 {
-                    Vector3 gateRange = gate.gateNodeList[id].transform.localPosition;
-                    d = gateRange.x;
+                    Vector3 gatePosition = gate.gateNodeList[id].transform.localPosition;
+                    d = gatePosition.x;
                 }
                 else
                 {

@@ -87,8 +87,8 @@ public class FriendOption : UIComponent
     }
 
     public void Delete(){
-        var friend = data.userID;
-        var request = new API.Friend.Delete(friend, DeleteSuccess);
+        var friendID = data.userID;
+        var request = new API.Friend.Delete(friendID, DeleteSuccess);
         request.Request();
     }
 

@@ -17,9 +17,9 @@ public class HorseData_Record : UIComponent
 
     Color gray = new Color32(191,191,191,255);
     /// <summary>
-    /// Despite its name this is white; even rows are white, odd rows gray.
+    /// Even rows are white, odd rows gray.
     /// </summary>
-    Color black = new Color(1,1,1,1);
+    Color white = new Color(1,1,1,1);
 
     public void Setup(int num, Data.RaceGalaryData rData, RaceType raceType)
     {
@@ -28,7 +28,7 @@ public class HorseData_Record : UIComponent
         //背景灰階,白白
         if(num%2 == 0)
         {
-            bg.color = black;
+            bg.color = white;
         }else{
             bg.color = gray;
         }

@@ -46,8 +46,8 @@ public class JockeySilk_View : View {
         // the rest (ID); within each group order follows pattern ID. Example: owned 3 gives -997,
         // buyable 2 gives -498, other 1 gives 1. This grouping holds only while IDs stay below
         // 500.
-        patternUIComList = patternUIComList.OrderBy(horse => {
-            var po = horse as JockeySilk_PatternOption;
+        patternUIComList = patternUIComList.OrderBy(option => {
+            var po = option as JockeySilk_PatternOption;
             // jockeySilkDict is indexed without ContainsKey here, which is safe because every
             // option was created from that same dictionary above.
             return po.patternID + (Game.RuntimeData.user.silkList.Contains(po.patternID) ? -1000 : Game.RuntimeData.jockeySilkDict[po.patternID].currency != 0 ? -500 : 0);

@@ -91,13 +91,13 @@ public class JockeySlot : UIComponent
 
 		AudioController.PlaySFX(SFX_ID.UI_LuckyDrawGet);
 		
-		float newCardTime1 = 4f;
+		float newCardStartScale = 4f;
 		float newCardTime2 = 1.5f;
 		float newCardScale =1.8f;
 		
-		// Sequence: scale up over 4 s, fade the cover over 1.5 s, wait 1 s, then slide the card
+		// Sequence: shrink from 4x to 1.8x, fade the cover over 1.5 s, wait 1 s, then slide the card
 		// aside and ask for a name.
-		newCard.ScaleFromTo(newCardTime1, newCardScale, ()=>
+		newCard.ScaleFromTo(newCardStartScale, newCardScale, ()=>
 		{
 			Common.iTweenChange(newCard.gameObject, newCardTime2, 
 			(float f)=>

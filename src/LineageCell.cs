@@ -5,8 +5,8 @@ public class LineageCell : UIComponent
 	public TextMesh label;
 	public tk2dSlicedSprite bg;
 
-	public const string M = "Bg_Lineage_M";
-	public const string F = "Bg_Lineage_F";
+	public const string MaleBG = "Bg_Lineage_M";
+	public const string FemaleBG = "Bg_Lineage_F";
 
 	/// <summary>
 	/// An empty or null name hides the label, leaving only the background.
@@ -26,11 +26,11 @@ public class LineageCell : UIComponent
 		// Any value other than Male uses the female background.
 		if(sex == Sex.Male)
 		{
-			bg.SetSprite(M);
+			bg.SetSprite(MaleBG);
 		}
 		else
 		{
-			bg.SetSprite(F);
+			bg.SetSprite(FemaleBG);
 		}
 
 		// Each cell is resized to the width and height given by the caller.

@@ -29,10 +29,10 @@ public class MainMenu_Left_View : View
 
         // Counts achievements that have a status entry set to false. Achievements with no entry
         // are not counted.
-        List<AchievementData> loseCount = RuntimeData.achievementDict.Values.Where(data => 
+        List<AchievementData> unclaimedAchievements = RuntimeData.achievementDict.Values.Where(data => 
                 RuntimeData.user.achievementStatus.ContainsKey(data.ID) && RuntimeData.user.achievementStatus[data.ID] == false
             ).ToList();
-        refreshAchievement(loseCount.Count);
+        refreshAchievement(unclaimedAchievements.Count);
 
         // Counts new mail and new reward mail together in one badge.
         int mailCount = 0;

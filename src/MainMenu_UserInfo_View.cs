@@ -25,7 +25,7 @@ public class MainMenu_UserInfo_View : View
 
 	public UIProgressBar expBar;
 
-	private string name = string.Empty;
+	private string shownUserName = string.Empty;
 
 	/// <summary>
 	/// Cached values start at -1 so the first UpdateUser sees every field as changed and draws it.
@@ -185,10 +185,10 @@ public class MainMenu_UserInfo_View : View
 	/// </summary>
 	public void UpdateUser(Data.User user)
 	{
-		if (this.name != user.name)
+		if (this.shownUserName != user.name)
 		{
 			TextControl.SetText(this.nameLabel, user.name);
-			this.name = user.name;
+			this.shownUserName = user.name;
 		}
 		if (this.iconID != user.iconID)
 		{

@@ -126,11 +126,11 @@ public class PopupEffect_View : View
 
 	private void PlayFirework()
 	{
-		GameObject gameObject = ZALLALOR_ResourcesController.Create(PrefabID.Vfx_TrainningPerfect, null);
-		gameObject.transform.SetParent(base.transform);
+		GameObject firework = ZALLALOR_ResourcesController.Create(PrefabID.Vfx_TrainningPerfect, null);
+		firework.transform.SetParent(base.transform);
 		// Fireworks land at random spots within 360 x 250 units of the centre, in front of the
 		// icon at z -10.
-		gameObject.transform.localPosition = new Vector3(UnityEngine.Random.Range(-360f, 360f), UnityEngine.Random.Range(-250f, 250f), -10f);
+		firework.transform.localPosition = new Vector3(UnityEngine.Random.Range(-360f, 360f), UnityEngine.Random.Range(-250f, 250f), -10f);
 	}
 
 	/// <summary>

@@ -404,12 +404,12 @@ public class ScrollView : UIComponent
         }));
     }
 
-    public void Remove(int index)
+    public void Remove(int uiid)
     {
         // Looks up by UIID, not by list position.
         UIComponent uiCom = _containList.Find((tmp) =>
         {
-            return tmp.UIID == index;
+            return tmp.UIID == uiid;
         });
 
         if (uiCom != null)

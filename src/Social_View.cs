@@ -95,13 +95,13 @@ public class Social_View : View
 
     void OnSearchFriend(string str)
     {
-        int intStr;
+        int searchUserID;
         // A query of exactly nine characters that parses as an int is looked up as a user ID, for
         // example "123456789"; anything else, including nine digits that overflow an int, goes to
         // the name search.
-        if (str.Length == 9 && int.TryParse(str, out intStr))
+        if (str.Length == 9 && int.TryParse(str, out searchUserID))
         {
-            API.Friend.Search request = new API.Friend.Search(intStr, SearchSuccess);
+            API.Friend.Search request = new API.Friend.Search(searchUserID, SearchSuccess);
             request.Request();
         }
         else

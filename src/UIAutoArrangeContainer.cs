@@ -380,8 +380,8 @@ public class UIAutoArrangeContainer : UIComponent
 
         foreach (UIComponent uiCom in childList)
         {
-            bool isWet = MathLib.AABB(uiCom.GetRect(), inArea);
-            uiCom.gameObject.SetActive(isWet);
+            bool isInView = MathLib.AABB(uiCom.GetRect(), inArea);
+            uiCom.gameObject.SetActive(isInView);
         }
     }
 

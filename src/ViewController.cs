@@ -392,7 +392,7 @@ public class ViewController : MonoBehaviour
         View v = _GetStaticView<View>(viewId);
         v.Dismiss(() =>
         {
-            int staticIndex = staticViews.FindIndex(id => id != null && id.viewIdentifier == viewId);
+            int staticIndex = staticViews.FindIndex(view => view != null && view.viewIdentifier == viewId);
             staticViews[staticIndex] = null;
             GameObject.Destroy(v.gameObject);
             if (onComplete != null)onComplete();

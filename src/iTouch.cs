@@ -16,8 +16,8 @@ public static class iTouch {
 	
 	public static void FingerDown(Vector3 pos)
 	{
-		Vector3 ScreenPos = Vector3.zero;
-		buttons = GetHitObjects(pos, out ScreenPos);
+		Vector3 worldPos = Vector3.zero;
+		buttons = GetHitObjects(pos, out worldPos);
 
 		foreach (Button button in buttons)
 		{
@@ -29,7 +29,7 @@ public static class iTouch {
 
 		GameObject vfx = ZALLALOR_ResourcesController.Create(PrefabID.Vfx_Tap, GameBase.GetUIRoot_T());
 
-		Vector3 relativePos = GameBase.GetUIRoot_T().InverseTransformPoint(ScreenPos);
+		Vector3 relativePos = GameBase.GetUIRoot_T().InverseTransformPoint(worldPos);
 		// A fixed local depth for the tap effect.
 		relativePos.z = -6000f; 
 		vfx.transform.localPosition = relativePos;
@@ -82,9 +82,9 @@ public static class iTouch {
 
 	public static void LongTap(Vector3 pos)
 	{
-		Vector3 ScreenPos = Vector3.zero;
+		Vector3 worldPos = Vector3.zero;
 		// A long tap reaches only buttons hit both at press and at release.
-		List <Button> LT_buttons = GetHitObjects(pos, out ScreenPos);
+		List <Button> LT_buttons = GetHitObjects(pos, out worldPos);
 		
 		List <Button> sameButtons = new List<Button>();
 		foreach (Button button1 in buttons)
@@ -121,15 +121,15 @@ public static class iTouch {
 	
 	public static void Drag(Vector3 pos, Vector3 deltaPos)
 	{
-		Vector3 ScreenPos = Vector3.zero;
+		Vector3 worldPos = Vector3.zero;
 		Ray ray = Camera.main.ScreenPointToRay(pos);
-		ScreenPos = ray.origin;
+		worldPos = ray.origin;
 		
 		foreach (Button button in buttons)
 		{
 			if (button != null && button.enabled && button.OnDrag != null)
 			{
-				button.OnDrag(ScreenPos, new Vector2(deltaPos.x, deltaPos.y));
+				button.OnDrag(worldPos, new Vector2(deltaPos.x, deltaPos.y));
 			}
 		}
 	}
@@ -137,9 +137,9 @@ public static class iTouch {
 
 	public static void Drop(Vector3 pos, DraggableButton button, System.Action onItemDropped)
 	{
-		Vector3 ScreenPos = Vector3.zero;
+		Vector3 worldPos = Vector3.zero;
 		// A fresh raycast at the drop point. This local list shadows the captured one.
-		List<Button> buttons = GetHitObjects(pos, out ScreenPos);
+		List<Button> buttons = GetHitObjects(pos, out worldPos);
 
 		foreach (Button button2 in buttons)
 		{
@@ -150,12 +150,12 @@ public static class iTouch {
 		}
 	}
 
-	public static List<Button> GetHitObjects(Vector3 pos, out Vector3 ScreenPos)
+	public static List<Button> GetHitObjects(Vector3 pos, out Vector3 worldPos)
 	{
 		List<Button> buttons = new List<Button>();
 		
 		Ray ray = Camera.main.ScreenPointToRay(pos);
-		ScreenPos = ray.origin;
+		worldPos = ray.origin;
 		RaycastHit [] hits = Physics.RaycastAll(ray);
 
 		// Sorted by descending z and walked from the end, so the smallest z comes first. Hits

@@ -137,9 +137,9 @@ namespace Game{
 		void SetupTextMaterial()
 		{
 			// A throwaway label is created only to borrow its font texture, then destroyed.
-			GameObject url_GO = ZALLALOR_ResourcesController.Create(PrefabID.Label, null);
-			text_M.mainTexture = url_GO.GetRenderer().sharedMaterial.mainTexture;
-			GameObject.Destroy(url_GO);
+			GameObject label_GO = ZALLALOR_ResourcesController.Create(PrefabID.Label, null);
+			text_M.mainTexture = label_GO.GetRenderer().sharedMaterial.mainTexture;
+			GameObject.Destroy(label_GO);
 		}
 
 		public static void FadeInBlackAtStaticLayer(float a = 0.5f, Action onComplete = null)

@@ -45,7 +45,7 @@ namespace HTTP
                     form.AddField(parameter.key, parameter.value);
                 });
 
-                form.AddField("sc", v);
+                form.AddField("sc", checksum);
                 return form;
             }
         }
@@ -61,7 +61,7 @@ namespace HTTP
                     paramList.Add(parameter.mappedString);
                 });
 
-                Parameter sc = new Parameter("sc", v);
+                Parameter sc = new Parameter("sc", checksum);
                 paramList.Add(sc.mappedString);
 
                 if (paramList.Count == 0)
@@ -87,7 +87,7 @@ namespace HTTP
                     paramList.Add(parameter.mappedString);
                 });
 
-                Parameter sc = new Parameter("sc", v);
+                Parameter sc = new Parameter("sc", checksum);
                 paramList.Add(sc.mappedString);
 
                 if (paramList.Count == 0)
@@ -101,21 +101,21 @@ namespace HTTP
             }
         }
 
-        public string v
+        public string checksum
         {
             get
             {
-                string _v = string.Empty;
+                string joined = string.Empty;
 
                 parameters.ForEach((Parameter parameter) =>
                 {
 					if(!string.IsNullOrEmpty(parameter.value))
-						_v += parameter.value.Substring(0, Mathf.Min(6, parameter.value.Length));
+						joined += parameter.value.Substring(0, Mathf.Min(6, parameter.value.Length));
 
 
                 });
 
-				return Common.MD5String(_v);
+				return Common.MD5String(joined);
             }
         }
 

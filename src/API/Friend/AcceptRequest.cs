@@ -11,9 +11,9 @@ namespace API.Friend
 	{
 		public System.Action<Data.Friend> onSuccess;
 
-		public AcceptRequest(int userID, System.Action<Data.Friend> in_onSuccess)
+		public AcceptRequest(int msgID, System.Action<Data.Friend> in_onSuccess)
 		{
-			AddParam("msgID", userID);
+			AddParam("msgID", msgID);
 			onSuccess = in_onSuccess;
 		}
 		

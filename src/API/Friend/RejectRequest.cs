@@ -9,9 +9,9 @@ namespace API.Friend
 	{
 		public System.Action onSuccess;
 
-		public RejectRequest(int userID, System.Action in_onSuccess)
+		public RejectRequest(int msgID, System.Action in_onSuccess)
 		{
-			AddParam("msgID", userID);
+			AddParam("msgID", msgID);
 			onSuccess = in_onSuccess;
 		}
 		

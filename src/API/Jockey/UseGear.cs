@@ -29,16 +29,16 @@ namespace API.Jockey {
 		}
 
 		protected override void OnAPICallback(string apiResult) {
-			JSONNode curGears = JSON.Parse(apiResult);
+			JSONNode responseNode = JSON.Parse(apiResult);
 
-			JSONNode responseNode = curGears["gear"];
+			JSONNode gearNodes = responseNode["gear"];
 			List<int> result = new List<int>();
 
 			// Cleared before rebuilding, so only assignments that pass the filters below remain.
 			Game.RuntimeData.userGearUsedDict.Clear();
 			//回傳的格式為array，第一個參數為 userWorldGearID ,第二個參數為 gearID ,第三個參數為 jockeyID
-			for (int i = 0; i < responseNode.Count; i++) {
-				var usedData = responseNode[i].ToIntArray();
+			for (int i = 0; i < gearNodes.Count; i++) {
+				var usedData = gearNodes[i].ToIntArray();
 				int userWorldGearID = usedData[0];
 				int gearID = usedData[1];
 				int jID = usedData[2];

@@ -179,19 +179,19 @@ namespace API.User
 				// gear 15 with world ID 901, equipped on jockey 3.
 				var table = getJsonGermNodes [i].ToIntArray ();
 				var worldID = table [0];
-				var ID = table [1];
-				var lv = table [2];
-				if (Game.Database.gearDict.ContainsKey (ID)) {
-					var gear = Game.Database.gearDict [ID].Clone ();
+				var gearID = table [1];
+				var jockeyID = table [2];
+				if (Game.Database.gearDict.ContainsKey (gearID)) {
+					var gear = Game.Database.gearDict [gearID].Clone ();
 					gear.worldID = worldID;
 					gearList.Add (gear);
 					// An equipped jockey ID that the user does not own is treated as 0, meaning
 					// unequipped, so it is not recorded as used.
-					if (!Game.RuntimeData.hostJockeyDict.ContainsKey(lv)) {
-						lv = 0;
+					if (!Game.RuntimeData.hostJockeyDict.ContainsKey(jockeyID)) {
+						jockeyID = 0;
 					}
-					if (lv != 0) {
-						Game.RuntimeData.userGearUsedDict.Add (worldID, lv);
+					if (jockeyID != 0) {
+						Game.RuntimeData.userGearUsedDict.Add (worldID, jockeyID);
 					}
 				}
 			}
