@@ -106,7 +106,7 @@ namespace GameServer
 			{
 				throw new ApiError(ApiError.NotEnoughSpace, "The breed farm is full");
 			}
-			JObject ccc = Rules.Pay(u, lot.Currency, lot.Cost);
+			JObject reply = Rules.Pay(u, lot.Currency, lot.Cost);
 			c.State.Auction.Remove(lot);
 			Horse h = lot.Product;
 			h.OwnerID = u.UserID;
@@ -121,8 +121,8 @@ namespace GameServer
 				u.HorseGalary.Add(h.WorldID);
 			}
 			Refill(c.Server);
-			ccc["horse"] = h.ToJson(c.State);
-			return ccc;
+			reply["horse"] = h.ToJson(c.State);
+			return reply;
 		}
 	}
 }

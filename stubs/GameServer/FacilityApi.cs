@@ -43,9 +43,9 @@ namespace GameServer
 			{
 				throw new ApiError(ApiError.NotAllowed, "Owner level too low");
 			}
-			JObject ccc = Rules.Pay(u, req.Currency, req.Cost);
+			JObject reply = Rules.Pay(u, req.Currency, req.Cost);
 			u.Facilities[type] = level;
-			return ccc;
+			return reply;
 		}
 
 		/// <summary>
@@ -65,17 +65,17 @@ namespace GameServer
 			{
 				throw new ApiError(ApiError.NotAllowed, "Owner level too low");
 			}
-			JObject ccc = Rules.Pay(u, req.Currency, req.Cost);
+			JObject reply = Rules.Pay(u, req.Currency, req.Cost);
 			apply(u);
-			return ccc;
+			return reply;
 		}
 
 		private static JToken Extend(Call c, int cost, Action<UserState> apply)
 		{
 			UserState u = c.User;
-			JObject ccc = Rules.Pay(u, E.CurGold, cost);
+			JObject reply = Rules.Pay(u, E.CurGold, cost);
 			apply(u);
-			return ccc;
+			return reply;
 		}
 	}
 }

@@ -389,10 +389,10 @@ namespace GameServer
 				throw new ApiError(ApiError.NotEnoughSpace, "The stable is full");
 			}
 			int cost = GoHouseCost(Math.Max(0, h.EndTime - c.Now));
-			JObject ccc = Rules.Pay(u, E.CurGold, cost);
+			JObject reply = Rules.Pay(u, E.CurGold, cost);
 			MoveToStable(c, u, h);
-			ccc["horse"] = h.ToJson(c.State);
-			return ccc;
+			reply["horse"] = h.ToJson(c.State);
+			return reply;
 		}
 
 		/// <summary>

@@ -39,12 +39,12 @@ namespace GameServer
 			{
 				throw new ApiError(ApiError.NotEnoughSpace, "No free jockey slot");
 			}
-			JObject ccc = Rules.Pay(u, E.CurGold, Cfg.JockeyHireCost);
+			JObject reply = Rules.Pay(u, E.CurGold, Cfg.JockeyHireCost);
 			Jockey j = Setup.NewJockey(c.State, c.Rng(u.Counter++));
 			j.Name = "Rookie";
 			u.Jockeys.Add(j);
-			ccc["jockey"] = j.ToJson();
-			return ccc;
+			reply["jockey"] = j.ToJson();
+			return reply;
 		}
 
 		private static JToken Fire(Call c)
@@ -62,9 +62,9 @@ namespace GameServer
 		private static JToken Extend(Call c)
 		{
 			UserState u = c.User;
-			JObject ccc = Rules.Pay(u, E.CurGold, Cfg.JockeyExCost);
+			JObject reply = Rules.Pay(u, E.CurGold, Cfg.JockeyExCost);
 			u.JockeyCapacity += Cfg.JockeyExCapacity;
-			return ccc;
+			return reply;
 		}
 
 		private static JToken Rename(Call c)
@@ -87,10 +87,10 @@ namespace GameServer
 		{
 			UserState u = c.User;
 			Jockey j = OwnedJockey(c);
-			JObject ccc = Rules.Pay(u, E.CurGold, Cfg.JockeyRebuildCost);
+			JObject reply = Rules.Pay(u, E.CurGold, Cfg.JockeyRebuildCost);
 			j.Skill.Clear();
-			ccc["jockey"] = j.ToJson();
-			return ccc;
+			reply["jockey"] = j.ToJson();
+			return reply;
 		}
 
 		/// <summary>

@@ -103,16 +103,16 @@ namespace GameServer
 				throw new ApiError(ApiError.NotEnoughCurrency, "Not enough currency");
 			}
 			u.Currency[currency] -= cost;
-			return Ccc(u, currency, cost);
+			return CurrencyReply(u, currency, cost);
 		}
 
 		public static JObject Earn(UserState u, int currency, int amount)
 		{
 			u.Currency[currency] += amount;
-			return Ccc(u, currency, amount);
+			return CurrencyReply(u, currency, amount);
 		}
 
-		public static JObject Ccc(UserState u, int currency, int cost)
+		public static JObject CurrencyReply(UserState u, int currency, int cost)
 		{
 			return new JObject { ["currency"] = currency, ["cost"] = cost, ["current"] = u.Currency[currency] };
 		}

@@ -109,7 +109,7 @@ namespace GameServer
 			{
 				throw new ApiError(ApiError.NotFound, "No such shop item");
 			}
-			JObject ccc = Rules.Pay(u, item.Currency, item.Cost);
+			JObject reply = Rules.Pay(u, item.Currency, item.Cost);
 			JArray items = new JArray();
 			if (item.Package != null)
 			{
@@ -122,9 +122,9 @@ namespace GameServer
 			{
 				items.Add(Rules.Grant(c, u, item.Type, item.Value, item.Qty));
 			}
-			ccc["current"] = u.Currency[item.Currency];
-			ccc["items"] = items;
-			return ccc;
+			reply["current"] = u.Currency[item.Currency];
+			reply["items"] = items;
+			return reply;
 		}
 
 		public static List<Gacha> Gachas(GameData data)
@@ -190,7 +190,7 @@ namespace GameServer
 			{
 				throw new ApiError(ApiError.NotAllowed, "No 11-draw");
 			}
-			JObject ccc = Rules.Pay(u, g.Currency, cost);
+			JObject reply = Rules.Pay(u, g.Currency, cost);
 			Random rng = c.Rng(u.Counter++);
 			int total = g.Items.Sum(i => Math.Max(1, 7 - i[2]));
 			JArray items = new JArray();
@@ -214,9 +214,9 @@ namespace GameServer
 				}
 				items.Add(new JArray(chosen[0], chosen[1], chosen[2], chosen[3], granted[3]));
 			}
-			ccc["current"] = u.Currency[g.Currency];
-			ccc["items"] = items;
-			return ccc;
+			reply["current"] = u.Currency[g.Currency];
+			reply["items"] = items;
+			return reply;
 		}
 
 		/// <summary>

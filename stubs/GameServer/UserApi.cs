@@ -168,9 +168,9 @@ namespace GameServer
 			{
 				throw new ApiError(ApiError.NotAllowed, "The owner name must be 2-8 characters");
 			}
-			JObject ccc = Rules.Pay(u, E.CurGold, Cfg.RenameCost);
+			JObject reply = Rules.Pay(u, E.CurGold, Cfg.RenameCost);
 			u.Name = name;
-			return ccc;
+			return reply;
 		}
 
 		private static JToken BuySilk(Call c)
@@ -190,9 +190,9 @@ namespace GameServer
 			{
 				throw new ApiError(ApiError.NotAllowed, "Silk not for sale");
 			}
-			JObject ccc = Rules.Pay(u, (int)silk[3], (int)silk[4]);
+			JObject reply = Rules.Pay(u, (int)silk[3], (int)silk[4]);
 			u.Silks.Add(id);
-			return ccc;
+			return reply;
 		}
 
 		private static JToken ChangeSilk(Call c)

@@ -874,10 +874,10 @@ namespace UnityEngine {
 
 		static RaycastHit Hit (Ray ray, Vector3 p, Collider col) {
 			RaycastHit h = new RaycastHit();
-			h.t = aim.tf;
-			h.c = col;
-			h.p = new Vector3(ray.origin.x, ray.origin.y, p.z);
-			h.d = Math.Abs(p.z - ray.origin.z);
+			h.m_Transform = aim.tf;
+			h.m_Collider = col;
+			h.m_Point = new Vector3(ray.origin.x, ray.origin.y, p.z);
+			h.m_Distance = Math.Abs(p.z - ray.origin.z);
 			return h;
 		}
 

@@ -2,14 +2,14 @@
 namespace UnityEngine {
 
 	public struct RaycastHit {
-		internal Transform t;
-		internal Vector3 p;
-		internal Collider c;
-		internal float d;
+		internal Transform m_Transform;
+		internal Vector3 m_Point;
+		internal Collider m_Collider;
+		internal float m_Distance;
 
-		public Transform transform { get { return t; } }
+		public Transform transform { get { return m_Transform; } }
 
-		public Vector3 point { get { return p; } }
+		public Vector3 point { get { return m_Point; } }
 	}
 
 	public sealed class Physics {
