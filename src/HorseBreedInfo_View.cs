@@ -80,11 +80,11 @@ public class HorseBreedInfo_View : View
 		{
 			// Child horses use the small-icon collection, whose sprite names are the fur's icon
 			// name plus "_s".
-			image.SetSprite(childIconCollection, Game.Database.furDict[(int)data.color].horseIconSpriteName+"_s");
+			image.SetSprite(childIconCollection, Game.Database.furDict[data.color].horseIconSpriteName+"_s");
 		}
 		else
 		{
-			image.SetSprite(horseIconCollection, Game.Database.furDict[(int)data.color].horseIconSpriteName);
+			image.SetSprite(horseIconCollection, Game.Database.furDict[data.color].horseIconSpriteName);
 		}
 
 		// pedigree[0] holds the parents: index 0 is the father, index 1 the mother.
@@ -324,7 +324,7 @@ public class HorseBreedInfo_View : View
 		foodList.Clear();
 		
 		List<Data.FoodData> foods =
-			Game.RuntimeData.userfoodDict.Values.OrderByDescending((f)=>{return (int)f.rank;})
+			Game.RuntimeData.userfoodDict.Values.OrderByDescending((f)=>{return f.rank;})
 			.ToList();
 		foreach(var food in foods){
 			var foodData = food;

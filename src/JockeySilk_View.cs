@@ -244,7 +244,7 @@ public class JockeySilk_View : View {
     public override void AfterShow () {
         var pos = Game.GameBase.GetScreenPosition(viewCover.transform.position);
         camera3D = Game.GameBase.instance.camera3Dto2D;
-        camera3D.Setup(pos, new Vector2(viewCover.dimensions.x, viewCover.dimensions.y), GameLayer.PopUpLayer);
+        camera3D.Setup(pos, viewCover.dimensions, GameLayer.PopUpLayer);
         camera3D.FadeOut();
     }
 

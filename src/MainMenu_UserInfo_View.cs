@@ -120,7 +120,7 @@ public class MainMenu_UserInfo_View : View
 		this.metal.gameObject.SetActive(this.user != null && this.user.lastSeason != 0);
 		// Subscribes UpdateUser to UserControl.UserUpdate so any later user change refreshes this
 		// header.
-		UserControl.UserUpdate = (Action<Data.User>)Delegate.Combine(UserControl.UserUpdate, new Action<Data.User>(this.UpdateUser));
+		UserControl.UserUpdate += this.UpdateUser;
 	}
 
 	public void ChangeNameDisplay(bool toShowName)

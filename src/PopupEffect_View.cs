@@ -61,7 +61,7 @@ public class PopupEffect_View : View
 		{
 			this.screenButton.OnTap += delegate
 			{
-				this.screenButton.OnTap = (Action)null;
+				this.screenButton.OnTap = null;
 			};
 		}
 		switch (this.effectType)

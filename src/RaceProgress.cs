@@ -57,7 +57,7 @@ public class RaceProgress : UIComponent {
 		screenWidth = GameBase.ScreenSize.x;
 		// For example, screen 1280 and bar 640 give a ratio of 2, so a 1600m race is 3200 units
 		// wide.
-		scaleRatio = screenWidth / (float)barWidth;
+		scaleRatio = screenWidth / barWidth;
 		realWidth = raceLength * scaleRatio;
 
 		var ownRect = this.transform.GetComponent<RectTransform>();

@@ -34,7 +34,7 @@ public class ResourcesController
 
 	private static GameObject InstantiateUnder(GameObject prefab, Transform parentTo)
 	{
-		GameObject go = (GameObject)Object.Instantiate(prefab);
+		GameObject go = Object.Instantiate(prefab);
 		if (parentTo != null)
 		{
 			go.transform.SetParent(parentTo, false);

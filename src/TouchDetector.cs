@@ -142,7 +142,7 @@ public class TouchDetector : MonoBehaviour {
 					// The swipe test uses only the last frame's movement, not the total path.
 					// Example: 1920x1080 gives a diagonal of about 2203, so the limit is about 55
 					// px.
-					float swipeLimit = (float)Mathf.Sqrt((float)(Screen.width * Screen.width + Screen.height * Screen.height)) / swipeFactor;
+					float swipeLimit = Mathf.Sqrt((float)(Screen.width * Screen.width + Screen.height * Screen.height)) / swipeFactor;
 					float distance = deltaPosition.magnitude;
 					
 					/* 이동 거리 판정 */
@@ -266,7 +266,7 @@ public class TouchDetector : MonoBehaviour {
 					if(holdTime < tapLimit)
 					{
 						float distance = deltaPosition.magnitude;
-						float swipeLimit = (float)Mathf.Sqrt((float)(Screen.width * Screen.width + Screen.height * Screen.height)) / swipeFactor;
+						float swipeLimit = Mathf.Sqrt((float)(Screen.width * Screen.width + Screen.height * Screen.height)) / swipeFactor;
 						
 						/* 이동 거리 판정 */
 						if( distance < swipeLimit ) {

@@ -174,9 +174,9 @@ namespace Game{
 			// Tweens from the current alpha rather than 0, so fading in over a half-dark overlay
 			// does not flash to clear first.
 			iTween.ValueTo(instance.black.gameObject, iTween.Hash(
-				"from", (float)instance.black.color.a,
-				"to", (float)a,
-				"time", (float)0.3f,
+				"from", instance.black.color.a,
+				"to", a,
+				"time", 0.3f,
 				"onupdate", (System.Action<object>)((newVal) => 
 				{
 					instance.black.color = new Color(1, 1, 1, (float)newVal);
@@ -197,9 +197,9 @@ namespace Game{
 			}
 			
 			iTween.ValueTo(instance.black.gameObject, iTween.Hash(
-				"from", (float)instance.black.color.a,
+				"from", instance.black.color.a,
 				"to", (float)0,
-				"time", (float)0.3f,
+				"time", 0.3f,
 				"onupdate", (System.Action<object>)((newVal) => 
 				{
 					instance.black.color = new Color(1, 1, 1, (float)newVal);
@@ -258,7 +258,7 @@ namespace Game{
 			// partly visible jumps to clear before fading in.
 			iTween.ValueTo(instance.white.gameObject, iTween.Hash(
 				"from", (float)0,
-				"to", (float)a,
+				"to", a,
 				"time", time,
 				"delay", delay,
 				"onupdate", (System.Action<object>)((newVal) => 
@@ -286,7 +286,7 @@ namespace Game{
 			}
 			
 			iTween.ValueTo(instance.white.gameObject, iTween.Hash(
-				"from", (float)instance.white.color.a,
+				"from", instance.white.color.a,
 				"to", (float)0,
 				"time", time,
 				"delay", delay,
