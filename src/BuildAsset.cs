@@ -28,7 +28,6 @@ public class BuildAsset : ScriptableObject
 	/// </summary>
 	public static BuildAsset Load()
 	{
-		BuildAsset asset = Resources.Load<BuildAsset>(assetName);
-		return asset;
+		return Resources.Load<BuildAsset>(assetName);
 	}
 }

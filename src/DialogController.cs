@@ -143,8 +143,7 @@ public class DialogController : MonoBehaviour
 		instance.talkExtraDialog.root.transform.SetLocalY(90.0f);
 
 		// The extra-dialog variant always uses talker 0.
-		var dialog = instance._ShowTalk(0, in_contentList, OnComplete);
-		return dialog;
+		return instance._ShowTalk(0, in_contentList, OnComplete);
 	}
 
 	public static TalkDialog ShowTalk(int talkerID, string content, Action OnComplete = null)

@@ -239,8 +239,6 @@ public class HorseAI : MonoBehaviour {
 
 	private Vector3 _LandPosition(Vector3 from)
 	{
-		Vector3 to = Vector3.zero;
-		
 		RaycastHit hit;
 		// Casts from 10 units above down 60 units, so ground from 10 above to 50 below the point
 		// is found.
@@ -248,8 +246,7 @@ public class HorseAI : MonoBehaviour {
 		
 		if(hit.transform != null)
 		{
-			to = hit.point;
-			return to;
+			return hit.point;
 		}
 
 		return Vector3.zero;

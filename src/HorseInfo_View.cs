@@ -930,8 +930,7 @@ public class HorseInfo_View : View
 	/// </summary>
 	public override void AfterShow ()
 	{
-		Vector3 tempPos = Vector3.zero;
-		tempPos = Game.GameBase.GetUIRoot_T().InverseTransformPoint(viewCover.transform.position);
+		Vector3 tempPos = Game.GameBase.GetUIRoot_T().InverseTransformPoint(viewCover.transform.position);
 		tempPos.x += Game.GameBase.GetUIRoot_T().rect.width / 2;
 		tempPos.y += Game.GameBase.GetUIRoot_T().rect.height / 2;
 		camera3D = Game.GameBase.instance.camera3Dto2D;

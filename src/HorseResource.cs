@@ -12,8 +12,6 @@ public class HorseResource : ScriptableObject
     public static HorseResource Load()
     {
         // Returns null when no asset of that name and type exists.
-        var asset = Resources.Load<HorseResource>("HorseAsset");
-
-        return asset;
+        return Resources.Load<HorseResource>("HorseAsset");
     }
 }

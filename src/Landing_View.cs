@@ -253,9 +253,7 @@ public class Landing_View : View {
   }
 
   private void _OnCreateAccountFail(APIError errorCode) {
-    var dialogSetting = new DialogSetting();
-
-    dialogSetting = DialogTemplete.GetAPIExceptionDialogSetting((int)errorCode);
+    var dialogSetting = DialogTemplete.GetAPIExceptionDialogSetting((int)errorCode);
     // The default buttons of the error template are replaced by a single OK that reopens the
     // register popup, so the player can retry.
     dialogSetting.buttons.Clear();

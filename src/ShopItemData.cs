@@ -109,7 +109,6 @@ public class ShopPackageItemData {
 	
 	public ItemBaseData GetData()
 	{
-		ItemBaseData data = ZALLALOR_Common.GetItemData(itemType, ID, quantity);
-		return data;
+		return ZALLALOR_Common.GetItemData(itemType, ID, quantity);
 	}
 }

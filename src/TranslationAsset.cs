@@ -28,8 +28,6 @@ public class TranslationAsset : ScriptableObject
     public static TranslationAsset Load()
     {
 		// Returns null when no asset of that name and type exists.
-		TranslationAsset asset = Resources.Load<TranslationAsset>("TranslationAsset");
-
-        return asset;
+		return Resources.Load<TranslationAsset>("TranslationAsset");
     }
 }

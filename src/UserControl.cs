@@ -336,20 +336,7 @@ public class UserControl : MonoBehaviour
 			user.horseCardDict.Remove(id);
 			// Every matching card is removed from the expanded list, since several copies may
 			// exist.
-			int index = -1;
-
-			for(int i = 0; i < RuntimeData.horseCardList.Count; i++)
-			{
-				if(RuntimeData.horseCardList[i].ID == id)
-				{
-					index = i;
-					break;
-				}
-			}
-
-			if(index != -1){
-				RuntimeData.horseCardList.RemoveAll(c => c.ID == id);
-			}
+			RuntimeData.horseCardList.RemoveAll(c => c.ID == id);
 
 		}
 		else

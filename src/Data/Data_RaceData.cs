@@ -103,9 +103,7 @@ namespace Data
         /// </summary>
         public override string ToString()
         {
-            string str = string.Empty;
-            str = "placing: "+placing+" | finishTime: "+finishTime+" | prize: "+prize+" | token: "+token+" | betToken: "+betToken;
-            return str;
+            return "placing: "+placing+" | finishTime: "+finishTime+" | prize: "+prize+" | token: "+token+" | betToken: "+betToken;
         }
 	}
 	
@@ -137,13 +135,11 @@ namespace Data
 
         public override string ToString()
         {
-            string str = string.Empty;
-            str = "attendHorseIndex: " + attendHorseIndex + 
+            return "attendHorseIndex: " + attendHorseIndex + 
                 " | 1: " + secOne + 
                 " | 2: " + secTwo + 
                 " | 3: "+ secThree + 
                 " | 4: " + secFour;
-            return str;
         }
 	}
 	

@@ -115,10 +115,7 @@ public class User : BaseUser
 		JSONClass facilityJc = json["uFacilities"].AsObject;
 		if(facilityJc != null)
 		{
-			Dictionary<string, JSONNode> facilityDic;
-			facilityDic = facilityJc.GetDictionary();
-			
-			foreach(KeyValuePair<string, JSONNode> p in facilityDic) {
+			foreach(KeyValuePair<string, JSONNode> p in facilityJc.GetDictionary()) {
 				// Keys are numeric strings cast to TrainType; a non-numeric key makes int.Parse
 				// throw, and a repeated key makes Add throw.
 				facilityDict.Add((TrainType)int.Parse(p.Key), p.Value.AsInt);
@@ -128,10 +125,7 @@ public class User : BaseUser
 		JSONClass foodJc = json["uFood"].AsObject;
 		if(foodJc != null)
 		{
-			Dictionary<string, JSONNode> foodDic;
-			foodDic = foodJc.GetDictionary();
-			
-			foreach(KeyValuePair<string, JSONNode> p in foodDic) {
+			foreach(KeyValuePair<string, JSONNode> p in foodJc.GetDictionary()) {
 				// Zero or negative counts are dropped, so a key present in foodDict always means
 				// at least one unit owned. The same rule holds for the consumable, horse card and
 				// accessory dictionaries.
@@ -143,10 +137,7 @@ public class User : BaseUser
 		JSONClass consumableItemJc = json["uConsumable"].AsObject;
 		if(consumableItemJc != null)
 		{
-			Dictionary<string, JSONNode> consumableItemDic;
-			consumableItemDic = consumableItemJc.GetDictionary();
-			
-			foreach(KeyValuePair<string, JSONNode> p in consumableItemDic) {
+			foreach(KeyValuePair<string, JSONNode> p in consumableItemJc.GetDictionary()) {
 				if(p.Value.AsInt > 0)
 					consumableItemDict.Add(int.Parse(p.Key), p.Value.AsInt);
 			}
@@ -155,10 +146,7 @@ public class User : BaseUser
 		JSONClass horseCardJc = json["uHorseCard"].AsObject;
 		if(horseCardJc != null)
 		{
-			Dictionary<string, JSONNode> horseCardDic;
-			horseCardDic = horseCardJc.GetDictionary();
-			
-			foreach(KeyValuePair<string, JSONNode> p in horseCardDic) {
+			foreach(KeyValuePair<string, JSONNode> p in horseCardJc.GetDictionary()) {
 				if(p.Value.AsInt > 0)
 					horseCardDict.Add(int.Parse(p.Key), p.Value.AsInt);
 			}
@@ -167,10 +155,7 @@ public class User : BaseUser
 		JSONClass accessoryJc = json["uAccessory"].AsObject;
 		if(accessoryJc != null)
 		{
-			Dictionary<string, JSONNode> accessoryDic;
-			accessoryDic = accessoryJc.GetDictionary();
-			
-			foreach(KeyValuePair<string, JSONNode> p in accessoryDic) {
+			foreach(KeyValuePair<string, JSONNode> p in accessoryJc.GetDictionary()) {
 				if(p.Value.AsInt > 0)
 					accessoryDict.Add(int.Parse(p.Key), p.Value.AsInt);
 			}
@@ -200,10 +185,7 @@ public class User : BaseUser
 		JSONClass achievementJc = json["achievement"].AsObject;
 		if(achievementJc != null)
 		{
-			Dictionary<string, JSONNode> achievementDic;
-			achievementDic = achievementJc.GetDictionary();
-			
-			foreach(KeyValuePair<string, JSONNode> p in achievementDic) {
+			foreach(KeyValuePair<string, JSONNode> p in achievementJc.GetDictionary()) {
 					// Unlike the inventories, entries are kept whether true or false, so a false
 					// value means listed but not yet achieved.
 					achievementStatus.Add(int.Parse(p.Key), p.Value.AsBool);

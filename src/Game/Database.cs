@@ -546,9 +546,7 @@ namespace Game
 		/// </summary>
 		public static Database Load ()
 		{
-			Database instance = Resources.Load<Database> ("Database");
-
-			return instance;
+			return Resources.Load<Database> ("Database");
 		}
 
 		public static void Update() {
