@@ -71,9 +71,9 @@ public class AccountLogin_View : View {
     TextControl.SetText (pwdLabel,  Translate.T ("keyword.accountPwd"));
     // These hint limits (2-8 and 4-10) must match the Substring caps in the input callbacks and
     // the checks in _Confirm, or the hint will contradict what is accepted.
-    TextControl.SetText (userNameInstructionLabel, Translate.T ("error.userNameWarning", "@num1", 2, "@num2", 8));
-    TextControl.SetText (accNameInstructionLabel, Translate.T ("error.userAccNameWarning", "@num1", 4, "@num2", 10));
-    TextControl.SetText (accPwdInstructionLabel, Translate.T ("error.userAccPwdWarning", "@num1", 4, "@num2", 10));
+    TextControl.SetText (userNameInstructionLabel, Translate.T ("error.userNameWarning", "@num1", Game.Config.Min_UserName_Length, "@num2", Game.Config.Max_UserName_Length));
+    TextControl.SetText (accNameInstructionLabel, Translate.T ("error.userAccNameWarning", "@num1", Game.Config.Min_AccName_Length, "@num2", Game.Config.Max_AccName_Length));
+    TextControl.SetText (accPwdInstructionLabel, Translate.T ("error.userAccPwdWarning", "@num1", Game.Config.Min_AccPwd_Length, "@num2", Game.Config.Max_AccPwd_Length));
     // Handlers are added with +=, so calling Setup twice on the same instance would open the input
     // twice per tap.
     nameInputButton.OnTap += () => { _TriggerNameInput(); };
@@ -89,18 +89,18 @@ public class AccountLogin_View : View {
       (string str) => {
         // Both callbacks cap at 8 characters. For example, typing 11 characters keeps the first 8,
         // so _Confirm never sees more than 8 here.
-        if (str.Length > 8)
+        if (str.Length > Game.Config.Max_UserName_Length)
         {
-          str = str.Substring(0, 8);
+          str = str.Substring(0, Game.Config.Max_UserName_Length);
         }
         TextControl.SetText (userNameInputLabel, str);  
         // The hint is shown only while the field is empty.
         userNameInstructionLabel.gameObject.SetActive (str.Length <= 0);
       },
       (string str) => {
-        if (str.Length > 8)
+        if (str.Length > Game.Config.Max_UserName_Length)
         {
-          str = str.Substring(0, 8);
+          str = str.Substring(0, Game.Config.Max_UserName_Length);
         }
         TextControl.SetText (userNameInputLabel, str);
         userNameInstructionLabel.gameObject.SetActive (str.Length <= 0);
@@ -114,17 +114,17 @@ public class AccountLogin_View : View {
       string.Empty,
       (string str) => {
         // Account name is capped at 10 characters, the same upper bound _Confirm checks.
-        if (str.Length > 10)
+        if (str.Length > Game.Config.Max_AccName_Length)
         {
-          str = str.Substring(0, 10);
+          str = str.Substring(0, Game.Config.Max_AccName_Length);
         }
         TextControl.SetText (nameInputLabel, str);  
         accNameInstructionLabel.gameObject.SetActive (str.Length <= 0);
       },
       (string str) => {
-        if (str.Length > 10)
+        if (str.Length > Game.Config.Max_AccName_Length)
         {
-          str = str.Substring(0, 10);
+          str = str.Substring(0, Game.Config.Max_AccName_Length);
         }
         TextControl.SetText (nameInputLabel, str);
         accNameInstructionLabel.gameObject.SetActive (str.Length <= 0);
@@ -139,17 +139,17 @@ public class AccountLogin_View : View {
       (string str) => {
         // Password is capped at 10 characters. The label holds the plain text, and _Confirm reads
         // it back from there.
-        if (str.Length > 10)
+        if (str.Length > Game.Config.Max_AccPwd_Length)
         {
-          str = str.Substring(0, 10);
+          str = str.Substring(0, Game.Config.Max_AccPwd_Length);
         }
         TextControl.SetText (pwdInputLabel, str);
         accPwdInstructionLabel.gameObject.SetActive (str.Length <= 0);
       },
       (string str) => {
-        if (str.Length > 10)
+        if (str.Length > Game.Config.Max_AccPwd_Length)
         {
-          str = str.Substring(0, 10);
+          str = str.Substring(0, Game.Config.Max_AccPwd_Length);
         }
         TextControl.SetText (pwdInputLabel, str);
         accPwdInstructionLabel.gameObject.SetActive (str.Length <= 0);
@@ -167,7 +167,7 @@ public class AccountLogin_View : View {
     // text, whatever it holds.
     if (showUserName)
     {
-      if (userNameInputLabel.text.Length >= 2 && userNameInputLabel.text.Length <= 8)
+      if (userNameInputLabel.text.Length >= Game.Config.Min_UserName_Length && userNameInputLabel.text.Length <= Game.Config.Max_UserName_Length)
       {
         nameOK = true;
       }
@@ -176,11 +176,11 @@ public class AccountLogin_View : View {
     {
       nameOK = true;
     }
-    if (nameInputLabel.text.Length >= 4 && nameInputLabel.text.Length <= 10)
+    if (nameInputLabel.text.Length >= Game.Config.Min_AccName_Length && nameInputLabel.text.Length <= Game.Config.Max_AccName_Length)
     {
       accNameOK = true;
     }
-    if (pwdInputLabel.text.Length >= 4 && pwdInputLabel.text.Length <= 10)
+    if (pwdInputLabel.text.Length >= Game.Config.Min_AccPwd_Length && pwdInputLabel.text.Length <= Game.Config.Max_AccPwd_Length)
     {
       accPwdOK = true;
     }
@@ -200,7 +200,7 @@ public class AccountLogin_View : View {
       DialogController.ShowTalk 
       (
         0, 
-        new List<string> () { Translate.T ("error.userNameWarning", "@num1", 2, "@num2", 8) }, 
+        new List<string> () { Translate.T ("error.userNameWarning", "@num1", Game.Config.Min_UserName_Length, "@num2", Game.Config.Max_UserName_Length) }, 
         null
       );
     }
@@ -209,7 +209,7 @@ public class AccountLogin_View : View {
       DialogController.ShowTalk 
       (
         0, 
-        new List<string> () { Translate.T ("error.userAccNameWarning", "@num1", 4, "@num2", 10) }, 
+        new List<string> () { Translate.T ("error.userAccNameWarning", "@num1", Game.Config.Min_AccName_Length, "@num2", Game.Config.Max_AccName_Length) }, 
         null
       );
     }
@@ -218,7 +218,7 @@ public class AccountLogin_View : View {
       DialogController.ShowTalk 
       (
         0, 
-        new List<string> () { Translate.T ("error.userAccPwdWarning", "@num1", 4, "@num2", 10) }, 
+        new List<string> () { Translate.T ("error.userAccPwdWarning", "@num1", Game.Config.Min_AccPwd_Length, "@num2", Game.Config.Max_AccPwd_Length) }, 
         null
       );
     }

@@ -152,7 +152,7 @@ public class AudioController : MonoBehaviour
 			// asset gives a null clip.
 			audioInfo = new AudioController.AudioInfo(id, Resources.Load<AudioClip>(AudioController.AudioMapping[id]));
 			
-			if (this._cachedSFX_List.Count >= 1)
+			if (this._cachedSFX_List.Count >= Max_SFXCache)
 			{
 				this._cachedSFX_List.RemoveAt(0);
 			}
@@ -210,7 +210,7 @@ public class AudioController : MonoBehaviour
 		{
 			cachedInfo = new AudioController.AudioInfo(id, Resources.Load<AudioClip>(AudioController.AudioMapping[id]));
 			
-			if (this._cachedBGM_List.Count >= 3)
+			if (this._cachedBGM_List.Count >= Max_BGMCache)
 			{
 				// The oldest BGM clip is dropped from the cache, and unloaded from memory unless a source still holds it.
 				if (!this.IsClipOnSource(this._cachedBGM_List[0].clip))

@@ -219,7 +219,7 @@ public class Bet_View : View {
 
 	public void OnBetSlideUpdate(float t){
 		// The slider's 0..1 range maps to a stake of 0..5000 tokens; e.g. t = 0.37 gives 1850.
-		currentBet = Mathf.RoundToInt(t*5000);
+		currentBet = Mathf.RoundToInt(t*Game.Config.Max_Bet);
 		UpdateBetUI();
 	}
 
@@ -239,7 +239,7 @@ public class Bet_View : View {
 		TextControl.SetText(finalRateLabel,finalRate + Translate.T("keyword.rate"));
 		// The payout preview is clamped to 0..99999; e.g. a 5000 stake at rate 25 shows 99999, not
 		// 125000.
-		TextControl.SetText(prizeLabel,Mathf.Clamp(Mathf.RoundToInt(currentBet*finalRate),0,99999) + Translate.T("keyword.token"));
+		TextControl.SetText(prizeLabel,Mathf.Clamp(Mathf.RoundToInt(currentBet*finalRate),0,Game.Config.Max_BetPrize) + Translate.T("keyword.token"));
 
 		//bet number
 		TextControl.SetText(betNumLabel,currentBet + string.Empty);

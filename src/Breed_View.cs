@@ -787,16 +787,16 @@ public class Breed_View : View
             {
                 nameInstructionLabel.gameObject.SetActive(false);
             }
-            if (text.Length > 5)
+            if (text.Length > Game.Config.Max_HorseName_Length)
             {
-                text = text.Substring(0, 5);
+                text = text.Substring(0, Game.Config.Max_HorseName_Length);
             }
             newNameLabel.SetText(text);
         }, text =>
         {
-            if (text.Length > 5)
+            if (text.Length > Game.Config.Max_HorseName_Length)
             {
-                text = text.Substring(0, 5);
+                text = text.Substring(0, Game.Config.Max_HorseName_Length);
             }
             newNameLabel.SetText(text);
         });

@@ -499,7 +499,7 @@ public class Course : MonoBehaviour
             }
         }
 
-        for (int p = 0; p < 16; p++)
+        for (int p = 0; p < Game.Config.Max_GamePlayHorse; p++)
         {
             List<float> row = new List<float>();
 
@@ -1022,7 +1022,7 @@ public class Course : MonoBehaviour
 
         contents += string.Format("{0,10}", string.Empty);
 
-        for (int horseid = 0; horseid < 16; horseid++)
+        for (int horseid = 0; horseid < Game.Config.Max_GamePlayHorse; horseid++)
         {
             contents += string.Format("{0,10}", "Horse " + horseid);
         }
@@ -1050,7 +1050,7 @@ public class Course : MonoBehaviour
 
         contents += string.Format("{0,10}", string.Empty);
 
-        for (int horseid = 0; horseid < 16; horseid++)
+        for (int horseid = 0; horseid < Game.Config.Max_GamePlayHorse; horseid++)
         {
             contents += string.Format("{0,10}", "Horse " + horseid);
         }
@@ -1061,7 +1061,7 @@ public class Course : MonoBehaviour
         {
             contents += string.Format("{0,10}", "Point " + pointInedx);
 
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < Game.Config.Max_GamePlayHorse; i++)
             {
                 contents += string.Format("{0,10}", System.Math.Round(allPointTList[pointInedx][i], 3));
             }

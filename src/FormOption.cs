@@ -56,7 +56,7 @@ public class FormOption : UIComponent
         TextControl.SetText(horseLabel, horse.horseName);
         sex.Setup((Sex)horse.sex);
         // Overall is shown against a scale of 120. Example: 90 fills 0.75 of the bar.
-        overallBar.SetProgress(horse.overall / 120f, DirectionAxis.Horizontal);
+        overallBar.SetProgress(horse.overall / Game.Config.Max_horseStatus, DirectionAxis.Horizontal);
         // The run type is hidden on the player's own horses.
         if (isMine)
             runtype.gameObject.SetActive(false);

@@ -41,7 +41,7 @@ public class FormOption_End : UIComponent
         TextControl.SetText(numLabel, horse.horseAttendIndex + string.Empty);
         TextControl.SetText(horseLabel, horse.horseName);
         sex.Setup((Sex)horse.sex);
-        overallBar.SetProgress(horse.overall / 120f, DirectionAxis.Horizontal);
+        overallBar.SetProgress(horse.overall / Game.Config.Max_horseStatus, DirectionAxis.Horizontal);
         runtype.Setup((RunType)horse.runType);
         TextControl.SetText(jockeyLabel, horse.jockeyName);
 

@@ -237,13 +237,13 @@ public class HorseBreedInfo_View : View
 		param.title = Translate.T("ui.breed.pleaseNaming");
 		// maxLength 5 matches the "@num2" value in the instruction text; the 2-character minimum
 		// appears only in that text, and ConfirmName only rejects an empty name.
-		param.maxLength = 5;
+		param.maxLength = Game.Config.Max_HorseName_Length;
 		// autoClose is off so the input stays open on an empty name; the rename success handler
 		// closes it.
 		param.autoClose = false;
 		param.haveCloseButton = haveCloseButton;
 		param.onOK = (str)=>{ConfirmName(str);};
-		param.instruction = Translate.T("ui.childNameInstruction", "@num1", 2, "@num2", 5);
+		param.instruction = Translate.T("ui.childNameInstruction", "@num1", Game.Config.Min_HorseName_Length, "@num2", Game.Config.Max_HorseName_Length);
 		ViewController.ShowPopupView((ViewIdentifier)viewID, param);
 		
 		#region tutorial

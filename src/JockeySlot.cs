@@ -142,7 +142,7 @@ public class JockeySlot : UIComponent
 		ViewIdentifier viewID = ViewIdentifier.InputPopup_View;
 		InputPopup_View.Parameter parameter = new InputPopup_View.Parameter();
 		parameter.title = Translate.T("dialog.jockey.rename");
-		parameter.maxLength = 6;
+		parameter.maxLength = Game.Config.Max_JockeyName_Length;
 		// The popup cannot be closed without a name, so the hire flow always ends in a rename.
 		parameter.autoClose = false;
 		parameter.haveCloseButton = false;

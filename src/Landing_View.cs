@@ -173,13 +173,13 @@ public class Landing_View : View {
       accNameBackgroundLabel.gameObject.SetActive(str.Length <= 0);
 
       // check input length
-      if(str.Length > 10) { str = str.Substring(0, 10); }
+      if(str.Length > Game.Config.Max_AccName_Length) { str = str.Substring(0, Game.Config.Max_AccName_Length); }
 
       accNameLabel.SetText(str);
     },
     (string str) => {
       // check input length
-      if (str.Length > 10) { str = str.Substring(0, 10); }
+      if (str.Length > Game.Config.Max_AccName_Length) { str = str.Substring(0, Game.Config.Max_AccName_Length); }
       accNameLabel.SetText(str);
     },
     null);
@@ -196,13 +196,13 @@ public class Landing_View : View {
       accPwdBackgroundLabel.gameObject.SetActive(str.Length <= 0);
 
       // check input length
-      if(str.Length > 10) { str = str.Substring(0, 10); }
+      if(str.Length > Game.Config.Max_AccPwd_Length) { str = str.Substring(0, Game.Config.Max_AccPwd_Length); }
 
       accPwdLabel.SetText(str);
     },
     (string str) => {
       // check input length
-      if (str.Length > 10) { str = str.Substring(0, 10); }
+      if (str.Length > Game.Config.Max_AccPwd_Length) { str = str.Substring(0, Game.Config.Max_AccPwd_Length); }
       accPwdLabel.SetText(str);
     },
     null);
@@ -218,13 +218,13 @@ public class Landing_View : View {
     accPwd = accPwdLabel.text;
 
     // check user input account info
-    if(accName.Length < 4 || accName.Length > 10) {
+    if(accName.Length < Game.Config.Min_AccName_Length || accName.Length > Game.Config.Max_AccName_Length) {
       DialogController.ShowTalk(SPRITE_ID.Portrail_HH,
-                                new List<string>() { Translate.T("error.userAccNameWarning", "@num1", 4, "@num2", 10) },
+                                new List<string>() { Translate.T("error.userAccNameWarning", "@num1", Game.Config.Min_AccName_Length, "@num2", Game.Config.Max_AccName_Length) },
                                 null);
-    } else if(accPwd.Length < 4 || accPwd.Length > 10) {
+    } else if(accPwd.Length < Game.Config.Min_AccPwd_Length || accPwd.Length > Game.Config.Max_AccPwd_Length) {
       DialogController.ShowTalk(SPRITE_ID.Portrail_HH,
-                                new List<string>() { Translate.T("error.userAccPwdWarning", "@num1", 4, "@num2", 10) },
+                                new List<string>() { Translate.T("error.userAccPwdWarning", "@num1", Game.Config.Min_AccPwd_Length, "@num2", Game.Config.Max_AccPwd_Length) },
                                 null);
     } else {
       // showRetryPopup is false here because the login panel stays on screen for another try.

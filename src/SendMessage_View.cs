@@ -42,16 +42,16 @@ public class SendMessage_View : View
 		// checked in _Confirm.
 		InputManager.Setup(in_title, (string str) => 
 		{
-			if(str.Length > 20)
-				str = str.Substring(0, 20);
+			if(str.Length > Game.Config.Max_MessageTitle_Length)
+				str = str.Substring(0, Game.Config.Max_MessageTitle_Length);
 
 			in_title = str;
 			TextControl.SetText(titleInputLabel, str);
 		},
 		(string str) =>
 		{
-			if(str.Length > 20)
-				str = str.Substring(0, 20);
+			if(str.Length > Game.Config.Max_MessageTitle_Length)
+				str = str.Substring(0, Game.Config.Max_MessageTitle_Length);
 
 			in_title = str;
 			TextControl.SetText(titleInputLabel, str);
@@ -64,16 +64,16 @@ public class SendMessage_View : View
 		// keeps the unwrapped text.
 		InputManager.Setup(in_content, (string str) => 
 		{
-			if(str.Length > 100)
-				str = str.Substring(0, 100);
+			if(str.Length > Game.Config.Max_MessageContent_Length)
+				str = str.Substring(0, Game.Config.Max_MessageContent_Length);
 			
 			in_content = str;
 			TextControl.SetText(contentInputLabel, TextControl.WrapText(contentInputLabel, str, 480));
 		},
 		(string str) =>
 		{
-			if(str.Length > 100)
-				str = str.Substring(0, 100);
+			if(str.Length > Game.Config.Max_MessageContent_Length)
+				str = str.Substring(0, Game.Config.Max_MessageContent_Length);
 			
 			in_content = str;
 			TextControl.SetText(contentInputLabel, TextControl.WrapText(contentInputLabel, str, 480));
@@ -91,13 +91,13 @@ public class SendMessage_View : View
 		{
 			DialogController.Show(Translate.T("dialog.sendMessage.contentZero"));
 		}
-		else if(in_title.Length > 20)
+		else if(in_title.Length > Game.Config.Max_MessageTitle_Length)
 		{
-			DialogController.Show(Translate.T("dialog.sendMessage.titleTooLong", "@num", 20));
+			DialogController.Show(Translate.T("dialog.sendMessage.titleTooLong", "@num", Game.Config.Max_MessageTitle_Length));
 		}
-		else if(in_content.Length > 100)
+		else if(in_content.Length > Game.Config.Max_MessageContent_Length)
 		{
-			DialogController.Show(Translate.T("dialog.sendMessage.contentTooLong", "@num", 100));
+			DialogController.Show(Translate.T("dialog.sendMessage.contentTooLong", "@num", Game.Config.Max_MessageContent_Length));
 		}
 		else
 		{

@@ -96,7 +96,7 @@ public class UIProgressBar : UIComponent
         contentMax = max;
     }
 
-    public void ChangeValue( float t , DescType descType = 0 , Action onComplete = null )
+    public void ChangeValue( float t , DescType descType = DescType.NONE , Action onComplete = null )
     {
         // Equal values finish at once and still call onComplete, so callers can chain on it.
         t = Mathf.Clamp01( t );    
@@ -114,7 +114,7 @@ public class UIProgressBar : UIComponent
         Action<float> updateTextAction = null;
 
     //如果是這兩種顯示類型就會有自帶的文字狀態改變
-        if (descType > 0 && label != null )
+        if (descType > DescType.NONE && label != null )
         {
             if (descType == DescType.intOverint)
             {

@@ -171,7 +171,7 @@ public class UserInfo_View : View
 		ViewController.ShowPopupView( ViewIdentifier.InputPopup_View, new InputPopup_View.Parameter()
 			{ 
 				title = Translate.T("ui.register.inputName"),
-				maxLength = 8,
+				maxLength = Game.Config.Max_UserName_Length,
 				onOK = (string name) => { 
 					ConfirmName(name); 
 				}
@@ -187,14 +187,14 @@ public class UserInfo_View : View
 	{	
 		bool nameCheck = false;
 
-		if( name.Length >= 2 && name.Length <= 8 )
+		if( name.Length >= Game.Config.Min_UserName_Length && name.Length <= Game.Config.Max_UserName_Length )
 			nameCheck = true;
 		
 		if( !nameCheck )
 		{
 			DialogController.ShowTalk(0, 
 				new List<string>()		// Character name warning
-				{ Translate.T("error.userNameWarning", "@num1", 2, "@num2", 8)}
+				{ Translate.T("error.userNameWarning", "@num1", Game.Config.Min_UserName_Length, "@num2", Game.Config.Max_UserName_Length)}
 				);
 			return;
 		}

@@ -185,7 +185,7 @@ namespace Data
         /// <summary>
         /// 피로 비율
         /// </summary>
-        public float tiredRatio { get { return (float)tiredness / 100f; } }
+        public float tiredRatio { get { return (float)tiredness / Game.Config.Max_tired; } }
 
         /// <summary>
         /// 평균
@@ -195,7 +195,7 @@ namespace Data
         /// <summary>
         /// 평균 비율(overall / 120f)
         /// </summary>
-        public new float overallRatio { get { return overall / 120f; } }
+        public new float overallRatio { get { return overall / Game.Config.Max_horseStatus; } }
 
         public override Rank GetRank(HorseStatus status)
         {

@@ -252,19 +252,19 @@ namespace Data
             switch (jStatus)
             {
                 case JockeyStatus.rope:
-                    returnValue = (float)rope / 120f;
+                    returnValue = (float)rope / Game.Config.Max_Jockey_Status;
                     break;
                 case JockeyStatus.positioning:
-                    returnValue = (float)positioning / 120f;
+                    returnValue = (float)positioning / Game.Config.Max_Jockey_Status;
                     break;
                 case JockeyStatus.concentration:
-                    returnValue = (float)concentration / 120f;
+                    returnValue = (float)concentration / Game.Config.Max_Jockey_Status;
                     break;
                 case JockeyStatus.whip:
-                    returnValue = (float)whip / 120f;
+                    returnValue = (float)whip / Game.Config.Max_Jockey_Status;
                     break;
                 case JockeyStatus.response:
-                    returnValue = (float)response / 120f;
+                    returnValue = (float)response / Game.Config.Max_Jockey_Status;
                     break;
             }
 
@@ -277,19 +277,19 @@ namespace Data
             switch (jStatus)
             {
                 case JockeyStatus.rope:
-                    returnValue = (float)maxRope / 120f;
+                    returnValue = (float)maxRope / Game.Config.Max_Jockey_Status;
                     break;
                 case JockeyStatus.positioning:
-                    returnValue = (float)maxPositioning / 120f;
+                    returnValue = (float)maxPositioning / Game.Config.Max_Jockey_Status;
                     break;
                 case JockeyStatus.concentration:
-                    returnValue = (float)maxConcentration / 120f;
+                    returnValue = (float)maxConcentration / Game.Config.Max_Jockey_Status;
                     break;
                 case JockeyStatus.whip:
-                    returnValue = (float)maxWhip / 120f;
+                    returnValue = (float)maxWhip / Game.Config.Max_Jockey_Status;
                     break;
                 case JockeyStatus.response:
-                    returnValue = (float)maxResponse / 120f;
+                    returnValue = (float)maxResponse / Game.Config.Max_Jockey_Status;
                     break;
             }
 

@@ -32,7 +32,7 @@ namespace API.Farm
 
 			Game.RuntimeData.user.farmLV++;
 			// Each level adds 5 capacity: 10 becomes 15 after one upgrade.
-			Game.RuntimeData.user.farmCapacity += 5;
+			Game.RuntimeData.user.farmCapacity += Game.Config.UpgradeBreedFarmExpandCapacity;
 
 			GameFlow.RefreshCenterPanel(false,false);
 

@@ -32,7 +32,7 @@ namespace API.Farm
 
 			Game.RuntimeData.user.childFarmLV++;
 			// Each level adds 3 capacity: 6 becomes 9 after one upgrade.
-			Game.RuntimeData.user.childFarmCapacity += 3;
+			Game.RuntimeData.user.childFarmCapacity += Game.Config.UpgradeChildFarmExpandCapacity;
 
 			GameFlow.RefreshCenterPanel(false,false);
 

@@ -26,7 +26,7 @@ namespace API.House
             Game.RuntimeData.user.houseLV++;
             // The fixed 5 is a local assumption; for example, level 2 with 10 slots becomes level
             // 3 with 15.
-            Game.RuntimeData.user.houseCapacity += 5;
+            Game.RuntimeData.user.houseCapacity += Game.Config.UpgradeHouseExpandCapacity;
 
             JSONNode responseNode = JSON.Parse(apiResult);
             CurrencyType _currency = (CurrencyType)responseNode["currency"].AsInt;
