@@ -180,7 +180,7 @@ public class HorseTests : GameTest
 		Do("drag " + Pick("Dawn") + " grassButton", "wait 1");
 		Sees("contentLabel \"dialog.horse.status.trained\"");
 		Assert.DoesNotContain("Train_ViewPrefab", Screen);
-		Assert.Equal(20, user.AP);
+		Assert.Equal(Cfg.MaxAP, user.AP);
 		AssertNoErrors();
 	}
 

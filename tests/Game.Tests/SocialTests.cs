@@ -51,7 +51,7 @@ public class SocialTests : GameTest
 
 	List<GameServer.Message> Requests(int id)
 	{
-		return User(id).Messages.Where(m => m.Type == 1).ToList();
+		return User(id).Messages.Where(m => m.Type == GameServer.E.MsgRequest).ToList();
 	}
 
 	/// <summary>The other player (home folder) registers first; the sender registers on a second device and applies.</summary>
@@ -194,7 +194,7 @@ public class SocialTests : GameTest
 		Assert.DoesNotContain("SendMessage_ViewPrefab", Screen);
 		Assert.Contains(Kenji.Messages, m => m.SenderID == me && m.Title == "Race day" && m.Content == "See you at the track.");
 
-		GameServer.Message hello = User(me).Messages.Single(m => m.Type == 2);
+		GameServer.Message hello = User(me).Messages.Single(m => m.Type == GameServer.E.MsgText);
 		Do("tap Dialog/root/button0", "tap MessageOption/selfButton", "wait 1");
 		Assert.Contains("titleLabel \"" + hello.Title + "\"", Screen);
 		Assert.Contains("\"" + hello.Content + "\"", Screen);
@@ -202,7 +202,7 @@ public class SocialTests : GameTest
 		Do("tap Dialog/root/button0", "tap MessageOption/deleteButton", "wait 1");
 		Assert.Contains("titleLabel \"dialog.message.delete.success\"", Screen);
 		Assert.DoesNotContain("titleLabel \"" + hello.Title + "\"", Screen);
-		Assert.DoesNotContain(User(me).Messages, m => m.Type == 2);
+		Assert.DoesNotContain(User(me).Messages, m => m.Type == GameServer.E.MsgText);
 		AssertNoErrors();
 	}
 
