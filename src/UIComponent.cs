@@ -44,18 +44,18 @@ public class UIComponent : MonoBehaviour
 
     public void ScaleTransformTo( float targetSize )
     {
+        // The stored size is rescaled from the current scale, so it follows localScale: width 100
+        // scaled to 2 and then to 2 again stays 200.
+        width *= targetSize / transform.localScale.x;
+        height *= targetSize / transform.localScale.y;
         transform.localScale = new Vector3( targetSize, targetSize, 1f );
-        // Multiplies the stored size rather than resetting it, so calling twice compounds: width
-        // 100 scaled by 2 then 2 becomes 400 while localScale is only 2.
-        width *= targetSize;
-        height *= targetSize;
     }
 
 	public void ScaleTransformTo( Vector2 targetSize )
     {
+        width *= targetSize.x / transform.localScale.x;
+        height *= targetSize.y / transform.localScale.y;
         transform.localScale = new Vector3( targetSize.x, targetSize.y, 1f );
-        width *= targetSize.x;
-        height *= targetSize.y;
     }
 
     public void RunWhenEndOfFrame( System.Action action )

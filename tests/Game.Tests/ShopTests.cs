@@ -63,6 +63,19 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
+	public void ACardScaledTwiceKeepsItsSizeInStepWithItsScale()
+	{
+		// A package's horse card is scaled to 0.7 twice (as a Vector2, then as a float) before the detail list is laid out.
+		UIComponent card = new GameObject("HorseInfoCard").AddComponent<UIComponent>();
+		card.width = 100f;
+		card.height = 50f;
+		card.ScaleTransformTo(new Vector2(0.7f, 0.7f));
+		card.ScaleTransformTo(0.7f);
+		Assert.Equal(70f, card.width, 3);
+		Assert.Equal(35f, card.height, 3);
+	}
+
+	[Fact]
 	public void ACostAboveTheBalanceShowsInsufficientAndSendsNothing()
 	{
 		UserState u = Enter();
